@@ -198,7 +198,7 @@ namespace MelsaVo
             if(step.TextKey != "")
                 DialogText.text = Localizator.GetText(step.TextKey);
 
-            if (step.Animation != DialogAnimations.None)
+            if (step.Animation != DialogAnimations.Blank)
                 Animator.Play(step.Animation.ToString());
         }
 

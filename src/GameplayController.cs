@@ -11,11 +11,6 @@ namespace MelsaVo {
 	using UnityEngine.UI;
 
 
-	public enum DrawingType {
-		None, Paint, Cross
-	}
-
-
 	/// <summary>
 	/// Drives one play session: builds the grid from level data, turns mouse drags into
 	/// straight-line paint or cross strokes, tracks mistakes, combos and bonuses, and advances

@@ -114,7 +114,7 @@ namespace MelsaVo.Player
             return true;
         }
 
-        /// <summary>The path is the shortest prefix naming a control; the rest is its value ("" for empty).</summary>
+        /// <summary>The path is the shortest prefix naming a control; the rest is its value (quotes keep spaces: "" is empty).</summary>
         private void Set(string rest)
         {
             for (int i = rest.IndexOf(' '); i > 0; i = rest.IndexOf(' ', i + 1))
@@ -124,7 +124,7 @@ namespace MelsaVo.Player
                 string value = rest.Substring(i + 1);
                 if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = value == "on";
                 else if (target.GetComponent<Slider>() is Slider slider) slider.value = Number(value);
-                else if (target.GetComponent<InputField>() is InputField field) field.text = value == "\"\"" ? "" : value;
+                else if (target.GetComponent<InputField>() is InputField field) field.text = value.Length >= 2 && value.StartsWith("\"") && value.EndsWith("\"") ? value.Substring(1, value.Length - 2) : value;
                 else continue;
                 Engine.Frame();
                 return;

@@ -43,10 +43,11 @@ namespace UnityEngine.Events
             {
                 if (call.target == null) continue;
                 var args = call.hasArgument ? new[] { call.argument } : hasDynamic ? new[] { dynamicArgument } : new object[0];
-                var method = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == args.Length)
-                    ?? call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .First(m => m.Name == call.methodName && m.GetParameters().Length == 0);
+                var candidates = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(m => m.Name == call.methodName).ToList();
+                var method = candidates.FirstOrDefault(m => m.GetParameters().Length == args.Length
+                        && (args.Length == 0 || m.GetParameters()[0].ParameterType.IsInstanceOfType(args[0])))
+                    ?? candidates.First(m => m.GetParameters().Length == 0);
                 if (method.GetParameters().Length == 0) args = new object[0];
                 try { method.Invoke(call.target, args); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }

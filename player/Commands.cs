@@ -36,10 +36,10 @@ namespace MelsaVo.Player
                 case "down": Engine.PressMouse(int.Parse(words[0])); break;
                 case "up": Engine.ReleaseMouse(int.Parse(words[0])); break;
                 case "click":
+                    // A trailing number is the button unless the whole line names an object ("Player 1").
                     int button = 0;
                     string path = rest;
-                    if (words.Length > 1 && int.TryParse(words.Last(), out button)) path = rest.Substring(0, rest.LastIndexOf(' '));
-                    else button = 0;
+                    if (Find(rest) == null && words.Length > 1 && int.TryParse(words.Last(), out button)) path = rest.Substring(0, rest.LastIndexOf(' '));
                     if (!Point(path)) break;
                     Engine.PressMouse(button);
                     Engine.ReleaseMouse(button);

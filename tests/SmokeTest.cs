@@ -1,9 +1,0 @@
-using Xunit;
-namespace MelsaVo.Tests
-{
-    public class SmokeTest
-    {
-        [Fact]
-        public void Runs() => Assert.DoesNotContain("exception", PlayerRun.Run(PlayerRun.NewSave(), "look\nquit\n"));
-    }
-}

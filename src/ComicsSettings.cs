@@ -58,10 +58,10 @@ namespace MelsaVo
                 if (PlayerController.Instance.GetAchievedObjectState(AchievedObjects[i]).Achieved)
                     achievedObjectsCount++;
 
-            // The comic stays eligible only until progress passes its world and level. With World
-            // 2 and Level 3, a player at world 2, level 3 passes, while level 4 fails because 3 >=
-            // 4 is false. Comics already seen never pass.
-            return World >= worldData.Id && Level >= levelData.Id && 
+            // The comic becomes eligible once progress reaches its world and level. With World 2
+            // and Level 3, a player at world 2, level 3 passes, while level 2 fails because 3 <= 2
+            // is false. Comics already seen never pass.
+            return World <= worldData.Id && Level <= levelData.Id && 
                     worldData.IsOpen && achievedObjectsCount == AchievedObjects.Count && 
                     !PlayerController.Instance.GetComicsState(Id).Achieved;
         }

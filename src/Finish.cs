@@ -83,8 +83,8 @@ namespace MelsaVo
                             achievedWorldTotems++;
                     }
 
-                    // The count is compared against WorldsCount, not the per-world object count.
-                    if (achievedWorldTotems < Game.WorldsCount) Game.OpenBuildingWindow = true;
+                    // The window opens while any of the world's objects is not yet achieved.
+                    if (achievedWorldTotems < Game.AchievedObjectsCount / Game.WorldsCount) Game.OpenBuildingWindow = true;
                 }
 
                 ScenesController.LoadSceneAsync(Scenes.Map);

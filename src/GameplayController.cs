@@ -2133,9 +2133,10 @@ namespace MelsaVo {
 
 
 		public void ReduceHintsCooldownTime (HintType type) {
-			// Every hint's cooldown is reduced, whatever the given type.
+			// Only the hints of the given type have their cooldown reduced.
 			for(int i = 0; i < Hints.Count; i++) {
-				Hints[i].ReduceCooldownTime();
+				if(Hints[i].Type == type)
+					Hints[i].ReduceCooldownTime();
 			}
 		}
 
@@ -2168,8 +2169,10 @@ namespace MelsaVo {
 			tempBonusObject.transform.localScale = new Vector3(1, 1, 1);
 			tempBonusObject.transform.position = position;
 
-			// Bonus value comes from CurrencyAmount at the moment of creation.
+			// Bonus value comes from CurrencyAmount at the moment of creation, and is added to the
+			// level's currency.
 			tempBonusObject.GetComponent<BonusObject>().Initialize(type, CurrencyAmount);
+			CurrencyOnLevel += CurrencyAmount;
 		}
 
 
@@ -2373,9 +2376,9 @@ namespace MelsaVo {
 			yield return new WaitForSeconds(1f);
 
 
-			// On a level never completed before, which has no stars, the reward is set to exactly
-			// 1, replacing whatever was collected.
-			if(PlayerController.Instance.GetLevelState(PlayerController.Instance.CurrentPlayerData.CurrentWorld, PlayerController.Instance.CurrentPlayerData.CurrentLevel).StarsCount <= 0) {
+			// On a level completed before, which has stars, the reward is set to exactly 1,
+			// replacing whatever was collected.
+			if(PlayerController.Instance.GetLevelState(PlayerController.Instance.CurrentPlayerData.CurrentWorld, PlayerController.Instance.CurrentPlayerData.CurrentLevel).StarsCount > 0) {
 				CurrencyOnLevel = 1;
 			}
 

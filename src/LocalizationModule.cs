@@ -21,9 +21,9 @@ namespace MelsaVo
         {
             var text = Localizator.GetText(Key);
 
-            // The flag named ToLowe upper-cases the text rather than lower-casing it.
+            // The flag named ToLowe lower-cases the text.
             if (ToLowe)
-                text = text.ToUpper();
+                text = text.ToLower();
 
             // Without a target text component the lookup still runs but nothing is shown.
             if (LocalizableText != null)

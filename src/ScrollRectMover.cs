@@ -92,16 +92,13 @@ namespace MelsaVo
         }
 
         /// <summary>
-        /// Converts the target into content-local space before handing it over, and MoveToTarget
-        /// converts it again. Stopping all coroutines first keeps two moves from fighting over the
-        /// position.
+        /// Same as the Vector3 overload, with the transform's world position. Stopping all
+        /// coroutines first keeps two moves from fighting over the position.
         /// </summary>
         public void MoveTo(RectTransform targetTransform)
         {
             StopAllCoroutines();
-            // The point passed in here is already local, yet MoveToTarget treats it as a world
-            // point.
-            StartCoroutine(MoveToTarget(ScrollRect.content.transform.InverseTransformPoint(targetTransform.position)));
+            StartCoroutine(MoveToTarget(targetTransform.position));
         }
         public void MoveTo(Vector3 targetPosition)
         {

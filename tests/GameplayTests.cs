@@ -13,22 +13,10 @@ namespace MelsaVo.Tests
         private const string Cells = "Grid/Cells/#";
         private const string Pause = "Pause Window(Clone)";
 
-        /// <summary>A save with one profile; world 1's levels are given by a code a level: a digit is its stars
-        /// (0 open, not played), "-" closed. The comic and the dialog of the map are seen.</summary>
-        private static string Save(string world1, int difficulty = 1, string tutorials = "11")
-        {
-            string States(string flags) => "[" + string.Join(",", flags.Select((c, i) => "{\"achieved\":" + (c == '1' ? "true" : "false") + ",\"id\":" + (i + 1) + "}")) + "]";
-            string World(int id, string levels) => "{\"id\":" + id + ",\"isOpen\":" + (id == 1 ? "true" : "false") + ",\"levelsData\":[" +
-                string.Join(",", levels.Select((c, i) => "{\"id\":" + (i + 1) + ",\"isAvailable\":false,\"isOpen\":" + (c == '-' ? "false" : "true") +
-                    ",\"isPassed\":false,\"starsCount\":" + (c == '-' ? '0' : c) + "}")) + "]}";
-            var save = PlayerRun.NewSave();
-            File.WriteAllText(Path.Combine(save, "Players"), "[{\"achievedObjects\":" + States("0000") + ",\"comicsStates\":" + States("1") +
-                ",\"currencyQuantity\":0,\"currentLevel\":1,\"currentWorld\":1,\"dialogsShowedStates\":" + States("1") + ",\"difficultyMode\":" + difficulty +
-                ",\"isCustomCursor\":false,\"isFullscreen\":false,\"isSelected\":true,\"isTutorialActive\":true,\"musicVolume\":0.5,\"name\":\"Ann\"," +
-                "\"selectedTextureIndex\":0,\"soundVolume\":0.5,\"tutorialPagesStates\":" + States(tutorials) + ",\"worldsData\":[" +
-                World(1, world1) + "," + World(2, "---") + "]}]");
-            return save;
-        }
+        /// <summary>A save with one profile; world 1's levels by the code of PlayerRun.Profile. The comic and the
+        /// dialog of the map are seen.</summary>
+        private static string Save(string world1, int difficulty = 1, string tutorials = "11") =>
+            PlayerRun.Save(PlayerRun.Profile("Ann", world1, difficulty: difficulty, tutorials: tutorials));
 
         /// <summary>The way a player takes to a level: Title, Map, world 1, the level's button.</summary>
         private static string ToLevel(int level) =>
@@ -43,35 +31,9 @@ namespace MelsaVo.Tests
 
         private static string Rows(params int[] rows) => string.Concat(rows.Select(r => Drag(r * 10, r * 10 + 9)));
 
-        /// <summary>Each part is found after the one before.</summary>
-        private static void InOrder(string output, params string[] parts)
-        {
-            int at = 0;
-            foreach (var part in parts)
-            {
-                int found = output.IndexOf(part, at, StringComparison.Ordinal);
-                Assert.True(found >= 0, "not found in order: " + part + "\n" + output);
-                at = found + part.Length;
-            }
-        }
-
         private static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
         private static string Blue => "Color [Cell Texture 1] colour(0.2,0.4,0.8,255)";
-
-        /// <summary>A copy of the game's data folder, where the test may add files.</summary>
-        private static string Data()
-        {
-            var data = PlayerRun.NewSave();
-            var assets = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../Assets"));
-            foreach (var file in Directory.GetFiles(assets, "*", SearchOption.AllDirectories))
-            {
-                var target = data + file.Substring(assets.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            return data;
-        }
 
         [Fact]
         public void ALevelLoadsAndStrokesPaintCrossCancelAndFollowTheColour()
@@ -83,7 +45,7 @@ namespace MelsaVo.Tests
                 $"click GUI/Colors/Color 2\nlook {Cells}9\nlook {Cells}70\n");
             var loaded = output.Substring(output.IndexOf("Grid\n", StringComparison.Ordinal));
             Assert.Equal(100, Count(loaded.Substring(0, loaded.IndexOf("Numbers Up", StringComparison.Ordinal)), "Cell(Clone) [Cell Back]"));
-            InOrder(loaded, "Numbers Up\n    RGBA(0.2, 0.4, 0.8, 255)\n      Number(Clone)\n        Text \"7\"",
+            PlayerRun.InOrder(loaded, "Numbers Up\n    RGBA(0.2, 0.4, 0.8, 255)\n      Number(Clone)\n        Text \"7\"",
                 "Numbers Left\n    RGBA(0.2, 0.4, 0.8, 255)\n      Number(Clone)\n        Text \"10\"",
                 "Numbers Panels\n    Numbers Panel Up(Clone) [Numbers Panel Up]\n    Numbers Panel Up(Clone) [Numbers Panel Up]\n    Numbers Panel Left(Clone)",
                 "Color 1 [Color 1 Button]\n    Color [Color Drop] colour(0.2,0.4,0.8,255)\n    Active [Color Active]",
@@ -107,7 +69,7 @@ namespace MelsaVo.Tests
         public void InAdvancedModeCluesAreStruckOnlyWithTheWholeLine()
         {
             var output = Run(Save("000", difficulty: 2), 3, Drag(50, 52) + "look Grid/Numbers Left\n" + Drag(55, 59) + "look Grid/Numbers Left\n");
-            InOrder(output, "Text \"3\" colour(0.6,0.8,1.2,1)\n    Number(Clone)\n      Text \"5\"",
+            PlayerRun.InOrder(output, "Text \"3\" colour(0.6,0.8,1.2,1)\n    Number(Clone)\n      Text \"5\"",
                 "Text \"3\" colour(0.45,0.65,1.05,0.55)\n      Strike [Clue Strike]", "Text \"5\" colour(0.45,0.65,1.05,0.55)\n      Strike [Clue Strike]");
         }
 
@@ -116,7 +78,7 @@ namespace MelsaVo.Tests
         {
             var output = Run(Save("000"), 3, $"click {Cells}61\nwait 0.3\nlook {Cells}61\nlook GUI/Mistakes\n" + Drag(62, 64) +
                 $"look GUI/Mistakes\nlook Windows\nclick {Cells}53\nwait 0.3\nlook Windows\nclick Windows/Game Over/Restart\nwait 0.5\nlook GUI/Mistakes\n");
-            InOrder(output, "Cell(Clone) [Cell Back]\n  Mistake [Mistake Mark]", "Mistake 1 [Mistake Slot]\n    Cross [Mistake Cross]\n  Mistake 2 [Mistake Slot]\n  Mistake 3",
+            PlayerRun.InOrder(output, "Cell(Clone) [Cell Back]\n  Mistake [Mistake Mark]", "Mistake 1 [Mistake Slot]\n    Cross [Mistake Cross]\n  Mistake 2 [Mistake Slot]\n  Mistake 3",
                 "Mistake 3 [Mistake Slot]\n    Cross [Mistake Cross]\nWindows\n", "Windows\n  Game Over\n    Header \"Game over\"",
                 "Mistakes\n  Mistake 1 [Mistake Slot]\n  Mistake 2 [Mistake Slot]\n  Mistake 3 [Mistake Slot]\n");
         }
@@ -129,7 +91,7 @@ namespace MelsaVo.Tests
                 Drag(50, 52) + Drag(55, 59) + $"click {Cells}60\nwait 0.3\nlook Gameplay Text\nwait 2.5\nlook Gameplay Text\nclick {Cells}80\n" +
                 Drag(65, 69) + Drag(70, 79) + Drag(82, 87) + Drag(94, 95) + "look Gameplay Text\nwait 8\nlook Windows\nclick Windows/Finish/Next\n" +
                 "look Loading Screen\nwait 2\nlook UI/Map Layer\n");
-            InOrder(output, "Praises\n  Praise(Clone) animator:Gameplay Text Enable\n    Text \"",
+            PlayerRun.InOrder(output, "Praises\n  Praise(Clone) animator:Gameplay Text Enable\n    Text \"",
                 "Bonuses\n  Bonus(Clone)\n    Text \"Bonus <sprite=\"Gem Icon\" index=0>+1\"", "Level Currency \"<sprite=\"Gem Icon\" index=0>1\"",
                 // The text of a finished colour goes back to idle by the animation event at the end of its state.
                 "Gameplay Text animator:Gameplay Text Enable\n  Text \"Colour complete!\"", "Gameplay Text animator:Gameplay Text Idle\n  Text \"\"",
@@ -149,7 +111,7 @@ namespace MelsaVo.Tests
         {
             var output = Run(Save("000"), 3, "click GUI/Hint 1\nlook Effects/Hint Objects\nwait 1\nlook Grid/Cells\nlook GUI/Hint 1\nwait 10\nlook GUI/Hint 1\n" +
                 $"click GUI/Hint 2\nlook GUI/Hint 2 Window\nclick {Cells}62\nwait 0.3\nlook {Cells}52\nlook {Cells}61\nlook {Cells}63\nlook GUI/Hint 2\nlook GUI/Hint 2 Window\n");
-            InOrder(output, "Hint Objects\n  Hint Object(Clone) [Hint Star]", "Cells\n", "Hint 1 [Hint 1 Button]",
+            PlayerRun.InOrder(output, "Hint Objects\n  Hint Object(Clone) [Hint Star]", "Cells\n", "Hint 1 [Hint 1 Button]",
                 "Blocker [Hint Blocker] animator:Cooldown State=0", "Blocker [Hint Blocker] animator:Cooldown State=2",
                 "Hint 2 Window \"Choose a cell", "Cell(Clone) [Cell Back]\n  " + Blue,
                 "Hover Shadow [Hover Shadow]\n  Block [Cross Mark]", "Hover Shadow [Hover Shadow]\n  Block [Cross Mark]",
@@ -162,7 +124,7 @@ namespace MelsaVo.Tests
         public void BackgroundViewHidesThePuzzleUntilAClick()
         {
             var output = Run(Save("000"), 3, "point Side Panel\nclick Side Panel/Background Button\nlook Extra Text\nlook Grid\nlook GUI\nclick Background\nlook Extra Text\nlook GUI\n");
-            InOrder(output, "Extra Text \"Click to return to the puzzle\"", "Grid (inactive)", "GUI (inactive)", "Extra Text (inactive)", "GUI\n  Level Currency");
+            PlayerRun.InOrder(output, "Extra Text \"Click to return to the puzzle\"", "Grid (inactive)", "GUI (inactive)", "Extra Text (inactive)", "GUI\n  Level Currency");
         }
 
         [Fact]
@@ -171,7 +133,7 @@ namespace MelsaVo.Tests
             var output = Run(Save("000"), 3, $"click {Cells}0\nwait 0.3\nfocus off\nlook {Pause}\nlook Audio/Audio GameplayTrack1\n" +
                 $"click {Pause}/Menu/Continue\nlook {Pause}\nlook Audio/Audio GameplayTrack1\nfocus off\nlook {Pause}/Menu\nclick {Pause}/Menu/Restart\nwait 0.5\n" +
                 $"look {Pause}\nlook {Cells}0\nfocus off\nclick {Pause}/Menu/Home\nwait 2\nlook UI/Map Layer\n");
-            InOrder(output, Pause + "\n  Dark [Pause Dark]\n  Menu [Pause Menu]\n    Header \"Pause\"\n    Continue", "Options [Options Normal]",
+            PlayerRun.InOrder(output, Pause + "\n  Dark [Pause Dark]\n  Menu [Pause Menu]\n    Header \"Pause\"\n    Continue", "Options [Options Normal]",
                 "Audio GameplayTrack1\n", "[player] no object at " + Pause, "Audio GameplayTrack1 playing:",
                 "Menu [Pause Menu]", "[player] no object at " + Pause + "\nCell(Clone) [Cell Back]\nMap Layer\n");
         }
@@ -183,7 +145,7 @@ namespace MelsaVo.Tests
                 $"click {Cells}5\nwait 0.3\nlook {Cells}5\nlook GUI/Mistakes\n" + Drag(0, 4) + "wait 0.1\nlook Tutorial\nclick Tutorial/Page 1/Step 3/Text\nlook Tutorial\n" +
                 "focus off\nclick Pause Window(Clone)/Menu/Home\nwait 2\nclick Scene Background/Content/World 1\nclick UI/Levels Window/Level 2\nwait 2.5\n" +
                 $"look Tutorial\nclick GUI/Hint 2\nwait 0.1\nlook Tutorial\nclick {Cells}7\nwait 0.3\nlook Tutorial\nlook {Cells}2\n");
-            InOrder(output, "Page 1\n    Skip [Skip Button]\n      Label \"Skip\"\n    Step 1\n      Text \"The numbers",
+            PlayerRun.InOrder(output, "Page 1\n    Skip [Skip Button]\n      Label \"Skip\"\n    Step 1\n      Text \"The numbers",
                 "Step 2\n      Text \"Hold the left button", "Cell(Clone) [Cell Back]\n  Select Shadow [Select Shadow]\n  Hover Shadow [Hover Shadow]\nMistakes\n  Mistake 1 [Mistake Slot]\n  Mistake 2",
                 "Step 3\n      Text \"The right button", "Tutorial\nTutorial\n  Page 2", "Step 1\n      Text \"Stuck?", "Step 2\n      Text \"Now click a cell.\"",
                 "Tutorial\nCell(Clone) [Cell Back]\n  Color [Cell Texture 1] colour(0.8,0.2,0.2,255)");
@@ -192,11 +154,10 @@ namespace MelsaVo.Tests
         [Fact]
         public void CheatsPassTheLevelAddMoneyAndDeleteTheProfile()
         {
-            var data = Data();
-            File.WriteAllText(Path.Combine(data, "Cheats"), "");
+            var data = PlayerRun.DataCopy(true);
             var save = Save("000");
             var output = Run(save, 3, "key F3\nkey F1\nwait 8\nlook Windows/Finish/Stars\nkey F10\nwait 1\nlook Player Controller/Create Player Window\n", "--data \"" + data + "\"");
-            InOrder(output, "Stars\n  Star 1 [Star]\n  Star 2 [Star]\n  Star 3 [Star]", "Create Player Window\n  Header \"Enter your name\"");
+            PlayerRun.InOrder(output, "Stars\n  Star 1 [Star]\n  Star 2 [Star]\n  Star 3 [Star]", "Create Player Window\n  Header \"Enter your name\"");
             var saved = File.ReadAllText(Path.Combine(save, "Players"));
             Assert.Contains("\"currencyQuantity\":5002,", saved);
             Assert.Contains("\"isOpen\":true,\"isPassed\":false,\"starsCount\":3}]}", saved);
@@ -205,12 +166,12 @@ namespace MelsaVo.Tests
         [Fact]
         public void PreviewCaptureWritesThePictureAndMovesOn()
         {
-            var data = Data();
+            var data = PlayerRun.DataCopy(false);
             Directory.CreateDirectory(Path.Combine(data, "Resources/Level Preview/World 1"));
             var output = Run(Save("10-"), 2,
                 "look Level Preview Maker\n" + Drag(1, 3) + Drag(5, 9) + Drag(11, 13) + $"click {Cells}17\nwait 0.3\n" + Drag(21, 23) +
                 $"wait 8\nkey Space\nwait 0.5\nlook {Cells}0\nlook Windows/Finish\n", "--data \"" + data + "\" --preview");
-            InOrder(output, "Level Preview Maker\n", "[log] Saved: /Resources/Level Preview/World 1/Level 2.png", "Cell(Clone) [Cell Back]\n", "Finish (inactive)");
+            PlayerRun.InOrder(output, "Level Preview Maker\n", "[log] Saved: /Resources/Level Preview/World 1/Level 2.png", "Cell(Clone) [Cell Back]\n", "Finish (inactive)");
             Assert.True(new FileInfo(Path.Combine(data, "Resources/Level Preview/World 1/Level 2.png")).Length > 0);
         }
     }

@@ -16,53 +16,16 @@ namespace MelsaVo.Tests
         private const string Shops = "UI/Buildings Window/World ";
         private const string Comic = "UI/Comics/Comics 1(Clone)";
 
-        /// <summary>One saved profile. A world is given by a code a level: a digit is its stars (0 open, not
-        /// played), "a" open and available, "-" closed.</summary>
-        private static string Profile(string name, bool selected, string world1, string world2, bool world2Open, int currency,
-            string achieved = "0000", bool comicSeen = true, bool dialogSeen = true)
-        {
-            string Flag(bool b) => b ? "true" : "false";
-            string WorldData(int id, bool open, string levels) => "{\"id\":" + id + ",\"isOpen\":" + Flag(open) + ",\"levelsData\":[" +
-                string.Join(",", levels.Select((c, i) => "{\"id\":" + (i + 1) + ",\"isAvailable\":" + Flag(c == 'a') + ",\"isOpen\":" +
-                    Flag(c != '-') + ",\"isPassed\":false,\"starsCount\":" + (char.IsDigit(c) ? c.ToString() : "0") + "}")) + "]}";
-            string States(string flags) => "[" + string.Join(",", flags.Select((c, i) => "{\"achieved\":" + Flag(c == '1') + ",\"id\":" + (i + 1) + "}")) + "]";
-            return "{\"achievedObjects\":" + States(achieved) + ",\"comicsStates\":" + States(comicSeen ? "1" : "0") +
-                ",\"currencyQuantity\":" + currency + ",\"currentLevel\":1,\"currentWorld\":1,\"dialogsShowedStates\":" +
-                States(dialogSeen ? "1" : "0") + ",\"difficultyMode\":1,\"isCustomCursor\":false,\"isFullscreen\":false,\"isSelected\":" +
-                Flag(selected) + ",\"isTutorialActive\":false,\"musicVolume\":0.5,\"name\":\"" + name +
-                "\",\"selectedTextureIndex\":0,\"soundVolume\":0.5,\"tutorialPagesStates\":" + States("11") + ",\"worldsData\":[" +
-                WorldData(1, true, world1) + "," + WorldData(2, world2Open, world2) + "]}";
-        }
-
-        private static string Save(params string[] profiles)
-        {
-            var save = PlayerRun.NewSave();
-            File.WriteAllText(Path.Combine(save, "Players"), "[" + string.Join(",", profiles) + "]");
-            return save;
-        }
-
         private static string Run(string save, string commands, string extraArgs = "") =>
             PlayerRun.Run(save, ToMap + commands, extraArgs).Replace("\r", "");
-
-        /// <summary>Each part is found after the one before.</summary>
-        private static void InOrder(string output, params string[] parts)
-        {
-            int at = 0;
-            foreach (var part in parts)
-            {
-                int found = output.IndexOf(part, at, StringComparison.Ordinal);
-                Assert.True(found >= 0, "not found in order: " + part + "\n" + output);
-                at = found + part.Length;
-            }
-        }
 
         [Fact]
         public void MapShowsTheProfileAndOpensWorldsAndLevels()
         {
-            var output = Run(Save(Profile("Ann", true, "30-", "---", false, 0)), "look Scene Background\nclick " + World + "2\nlook UI/World Lock Window\n" +
+            var output = Run(PlayerRun.Save(PlayerRun.Profile("Ann", "30-")), "look Scene Background\nclick " + World + "2\nlook UI/World Lock Window\n" +
                 "click UI/World Lock Window/OK\nclick " + World + "1\nlook UI/Levels Window\nclick " + Levels + "Level 3\nlook Loading Screen\n" +
                 "click " + Levels + "Level 2\nlook Loading Screen\nwait 2\nlook Map Controller\n");
-            InOrder(output, "Scene Background scroll:(0.25,0)",
+            PlayerRun.InOrder(output, "Scene Background scroll:(0.25,0)",
                 "World 1 [World 1 Button]\n      Settlement [World 1 Settlement] animator:Pulsate\n      Building 1",
                 "World 2 [World 2 Button]\n      Settlement [World 2 Settlement] animator:State 1\n      Lock [World Lock]",
                 "World Lock Window\n  Text \"This world is closed.",
@@ -76,11 +39,11 @@ namespace MelsaVo.Tests
         [Fact]
         public void BuildingsTakeTheirPriceAndTheLastOneOpensTheNextWorld()
         {
-            var save = Save(Profile("Ann", true, "333", "a--", false, 3));
+            var save = PlayerRun.Save(PlayerRun.Profile("Ann", "333", "a--", false, 3));
             var output = Run(save, "click UI/Map Layer/Buildings\nclick " + Shops + "1 Shop/Building 2\nlook " + World + "1/Building 2\nlook UI/Currency\n" +
                 "click " + Shops + "1 Shop/Building 1\nlook UI/Currency\nwait 2.5\nlook " + World + "2\nlook Scene Background\n" +
                 "click UI/Map Layer/Buildings\nclick " + Shops + "2 Shop/Building 3\nlook UI/No Currency Window\n");
-            InOrder(output, "Building 2\n  House [Building 2] spine1:Build spine0:Idle", "Amount \"1\"", "Amount \"0\"",
+            PlayerRun.InOrder(output, "Building 2\n  House [Building 2] spine1:Build spine0:Idle", "Amount \"1\"", "Amount \"0\"",
                 "World 2 [World 2 Button]\n  Settlement [World 2 Settlement] animator:Pulsate\n  Building 3", "Scene Background scroll:(0.75,0)",
                 "No Currency Window\n  Text \"You do not have enough gems");
             var saved = File.ReadAllText(Path.Combine(save, "Players"));
@@ -92,13 +55,13 @@ namespace MelsaVo.Tests
         [Fact]
         public void TheComicOpensAtItsProgressPagesThroughAndClosesForGood()
         {
-            var save = Save(Profile("Ann", true, "a--", "---", false, 0, comicSeen: false), Profile("Bob", false, "1a-", "---", false, 0, comicSeen: false));
+            var save = PlayerRun.Save(PlayerRun.Profile("Ann", "a--", comics: "0"), PlayerRun.Profile("Bob", "1a-", selected: false, comics: "0"));
             var output = Run(save, "look " + Comic + "\nclick UI/Map Layer/Back\nwait 2\nclick Menu/Profile\n" +
                 "click Player Controller/Players Window/Player 2\nclick Player Controller/Players Window/Close\n" + Play +
                 "look " + Comic + "\nclick " + Comic + "/Next\nlook " + Comic + "\nclick " + Comic + "/Next\nclick " + Comic + "/Next\n" +
                 "look " + Comic + "\nclick UI/Map Layer/Back\nwait 2\n" + Play + "look " + Comic + "\n");
             var gone = "[player] no object at " + Comic;
-            InOrder(output, gone, "Comics 1(Clone)\n  Frame 1 [Comics 1 Frame 1]\n  Caption \"A storm swept over the valley in the night.\"",
+            PlayerRun.InOrder(output, gone, "Comics 1(Clone)\n  Frame 1 [Comics 1 Frame 1]\n  Caption \"A storm swept over the valley in the night.\"",
                 "Comics 1(Clone)\n  Frame 2 [Comics 1 Frame 2]\n  Caption \"In the morning", gone, gone);
             Assert.Contains("\"comicsStates\":[{\"achieved\":true,\"id\":1}]", File.ReadAllText(Path.Combine(save, "Players")));
         }
@@ -106,10 +69,10 @@ namespace MelsaVo.Tests
         [Fact]
         public void TheDialogStepsOnClickAndTimerIsSkippedAndNotShownAgain()
         {
-            var save = Save(Profile("Ann", true, "1a-", "---", false, 0, dialogSeen: false));
+            var save = PlayerRun.Save(PlayerRun.Profile("Ann", "1a-", dialogs: "0"));
             var output = Run(save, "click " + World + "1\nlook UI/Dialogs\nwait 1\nclick UI/Dialogs/Background\nlook UI/Dialogs\nwait 3.5\n" +
                 "look UI/Dialogs\nclick UI/Dialogs/Background/Skip\nlook UI/Dialogs\nclick " + Levels + "Close\nclick " + World + "1\nlook UI/Dialogs\n");
-            InOrder(output, "Dialogs animator:Character1Show\n  Background [Dialog Background 1]\n    Text \"Hello! Welcome to the valley.\"",
+            PlayerRun.InOrder(output, "Dialogs animator:Character1Show\n  Background [Dialog Background 1]\n    Text \"Hello! Welcome to the valley.\"",
                 "Dialogs animator:Character2Show\n  Background [Dialog Background 2]\n    Text \"Each picture",
                 "Dialogs animator:Character1Hide\n  Background [Dialog Background 3]\n    Text \"Spend them",
                 "Dialogs animator:Dialogs Idle\nDialogs animator:Dialogs Idle\n");
@@ -119,19 +82,11 @@ namespace MelsaVo.Tests
         [Fact]
         public void CheatsShortcutsChangeTheMapProgress()
         {
-            var data = PlayerRun.NewSave();
-            var assets = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../Assets"));
-            foreach (var file in Directory.GetFiles(assets, "*", SearchOption.AllDirectories))
-            {
-                var target = data + file.Substring(assets.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            File.WriteAllText(Path.Combine(data, "Cheats"), "");
-            var output = Run(Save(Profile("Ann", true, "a--", "---", false, 0)), "key F3\nlook UI/Currency\nkey F1\nclick " + World + "1\n" +
+            var data = PlayerRun.DataCopy(true);
+            var output = Run(PlayerRun.Save(PlayerRun.Profile("Ann", "a--")), "key F3\nlook UI/Currency\nkey F1\nclick " + World + "1\n" +
                 "look " + Levels + "Level 2\nkey F6\nwait 1\nclick " + World + "1\nlook " + Levels + "Level 3\nkey F2\nlook " + World + "2\n" +
                 "key F10\nwait 1\nlook Player Controller/Create Player Window/Cancel\nlook Menu/Play\n", "--data \"" + data + "\"");
-            InOrder(output, "Amount \"5000\"", "Level 2 [Level 2 Button]\n  Open [Level Open]",
+            PlayerRun.InOrder(output, "Amount \"5000\"", "Level 2 [Level 2 Button]\n  Open [Level Open]",
                 "Level 3 [Level 3 Button]\n  Passed [Level Passed]\n  Star 1 [Star]\n  Star 2 [Star]\n  Star 3 [Star]",
                 "World 2 [World 2 Button]\n  Settlement [World 2 Settlement] animator:Pulsate\n  Building 3",
                 "Cancel [Cancel Disabled] (disabled)", "Play [Play Normal]");

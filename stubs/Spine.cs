@@ -8,7 +8,6 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation { get; internal set; }
-        public bool Loop { get; internal set; }
     }
 
     public class AnimationState
@@ -18,9 +17,7 @@ namespace Spine
         public IReadOnlyDictionary<int, TrackEntry> Tracks => tracks;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) =>
-            tracks[trackIndex] = new TrackEntry { Animation = animationName, Loop = loop };
-
-        public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var t) ? t : null;
+            tracks[trackIndex] = new TrackEntry { Animation = animationName };
     }
 }
 

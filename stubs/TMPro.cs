@@ -13,7 +13,6 @@ namespace TMPro
         public virtual string text { get => textValue; set => textValue = value ?? ""; }
         public float fontSize { get => fontSizeValue; set => fontSizeValue = value; }
         public float fontSizeMax { get => fontSizeMaxValue; set => fontSizeMaxValue = value; }
-        public bool enableAutoSizing { get; set; }
 
         public void SetText(string value) => text = value;
     }

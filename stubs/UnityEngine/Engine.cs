@@ -58,8 +58,6 @@ namespace UnityEngine
         /// <summary>The live root objects, in creation order.</summary>
         public static IEnumerable<GameObject> Roots() => objects.Where(g => !g.destroyed && g.transform.parent == null).ToList();
 
-        public static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.destroyed).ToList();
-
         internal static IEnumerable<Component> LiveComponents() =>
             objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed).ToList();
 
@@ -257,8 +255,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static object Call(MonoBehaviour c, string name) => FindMethod(c.GetType(), name)?.Invoke(c, null);
-
         internal static void SendMessage(GameObject go, string name, object arg)
         {
             if (!go.activeInHierarchy) return;
@@ -380,12 +376,6 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour owner, string method, float delay) =>
             invokes.Add(new InvokeCall { Owner = owner, Method = method, At = Time.time + delay });
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => ReferenceEquals(i.Owner, owner) && i.Method == method);
-
         private static void RunInvokes()
         {
             foreach (var i in invokes.Where(i => i.At <= Time.time + 1e-5f).ToList())
@@ -437,8 +427,6 @@ namespace UnityEngine
             }
         }
 
-        internal static Transform TransformOf(Object o) => (o as GameObject)?.transform ?? (o as Component)?.transform;
-
         internal static Object Instantiate(Object original, Transform parent)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -479,7 +467,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name) { activeSelfValue = src.activeSelfValue, tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name) { activeSelfValue = src.activeSelfValue };
             map[src] = go;
             map[src.transform] = go.transform;
             foreach (var c in src.components.Skip(1).Where(c => !c.destroyed))
@@ -638,7 +626,7 @@ namespace UnityEngine
         {
             if (Object.IsNull(hovered)) hovered = null;
             var target = Object.IsNull(Pointed) || !Pointed.activeInHierarchy ? null : Pointed;
-            var data = new PointerEventData { position = Input.mousePosition, pointerEnter = target };
+            var data = new PointerEventData();
             if (target != hovered)
             {
                 var oldChain = Chain(hovered);

@@ -59,11 +59,8 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => Engine.FrameTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -78,24 +75,22 @@ namespace UnityEngine
     /// <summary>Filled by the start program: buttons and keys held, and those pressed or let go this frame.</summary>
     public static class Input
     {
-        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         private static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => mouseHeld[button];
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
-        public static bool anyKey => held.Count > 0 || mouseHeld.Any(b => b);
         public static bool anyKeyDown => down.Count > 0 || mouseDown.Any(b => b);
 
         public static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed == held.Contains(key)) return;
             if (pressed) { held.Add(key); down.Add(key); }
-            else { held.Remove(key); up.Add(key); }
+            else held.Remove(key);
         }
 
         internal static void SetMouse(int button, bool pressed)
@@ -109,7 +104,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             for (int i = 0; i < 3; i++) mouseDown[i] = mouseUp[i] = false;
         }
     }
@@ -120,7 +114,6 @@ namespace UnityEngine
         public static Action<string> Output = Console.WriteLine;
 
         public static void Log(object message) => Output("[log] " + message);
-        public static void LogWarning(object message) => Output("[warning] " + message);
         public static void LogError(object message) => Output("[error] " + message);
         public static void LogException(Exception e)
         {
@@ -140,8 +133,6 @@ namespace UnityEngine
         [SerializeField] private float orthographicSizeValue = 5f;
         public float orthographicSize { get => orthographicSizeValue; set => orthographicSizeValue = value; }
         public RenderTexture targetTexture { get; set; }
-        public static Camera main => Engine.LiveComponents().OfType<Camera>().FirstOrDefault();
-        public void Render() { }
     }
 
     [Serializable]
@@ -234,8 +225,6 @@ namespace UnityEngine
             using (var g = Graphics.FromImage(bitmap)) g.Clear(System.Drawing.Color.Transparent);
         }
 
-        public void Apply() { }
-
         public byte[] EncodeToPNG()
         {
             using (var stream = new MemoryStream())
@@ -254,7 +243,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public static RenderTexture active { get; set; }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
         public static void ReleaseTemporary(RenderTexture temp) => temp.destroyed = true;
     }
@@ -269,25 +257,15 @@ namespace UnityEngine
     }
 
     /// <summary>Reads local files at once (file:/// addresses), so it is done when made.</summary>
-    public class WWW : YieldInstruction, IDisposable
+    public class WWW : YieldInstruction
     {
         private readonly string path;
         private Texture2D loaded;
 
-        public WWW(string url)
-        {
-            this.url = url;
-            path = "/" + url.Substring(url.StartsWith("file:") ? 5 : 0).TrimStart('/');
-            if (!File.Exists(path)) error = "Couldn't open file " + path;
-        }
+        public WWW(string url) => path = "/" + url.Substring(url.StartsWith("file:") ? 5 : 0).TrimStart('/');
 
-        public string url { get; }
-        public string error { get; }
-        public bool isDone => true;
-        public byte[] bytes => error == null ? File.ReadAllBytes(path) : new byte[0];
-        public string text => error == null ? File.ReadAllText(path) : "";
-        public Texture2D texture => loaded ?? (loaded = error == null ? Texture2D.FromFile(path) : new Texture2D(8, 8));
-        public void Dispose() { }
+        /// <summary>The image at the address; a file that can't be read gives a small blank texture, as Unity's error texture.</summary>
+        public Texture2D texture => loaded ?? (loaded = File.Exists(path) ? Texture2D.FromFile(path) : new Texture2D(8, 8));
     }
 
     [Serializable]
@@ -325,10 +303,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
 
         internal void Advance(float delta)
         {
@@ -348,7 +322,6 @@ namespace UnityEngine
 
         public float volume { get => volumeValue; set => volumeValue = Mathf.Clamp01(value); }
         public AudioClip clip { get => clipValue; set => clipValue = value; }
-        public bool loop { get; set; }
         public bool isPlaying { get; private set; }
         public bool IsPaused { get; private set; }
 

@@ -33,12 +33,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Engine.Instantiate(original, null);
         public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent);
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Engine.Instantiate(original, parent);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            var o = Engine.Instantiate(original, null);
-            Engine.TransformOf(o).position = position;
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
 
@@ -51,8 +45,6 @@ namespace UnityEngine
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keptOnLoad = true;
         }
-
-        public static T FindObjectOfType<T>() where T : Object => Engine.LiveComponents().OfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -65,14 +57,12 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             // Every object gets a RectTransform, so both UI and scene objects answer GetComponent<RectTransform>().
             AttachComponent(new RectTransform());
             Engine.Register(this);
-            foreach (var type in types)
-                if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
         }
 
         internal void AttachComponent(Component c)
@@ -85,8 +75,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public void SetActive(bool value)
         {
@@ -111,12 +99,8 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
         public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value);
-
-        public static GameObject Find(string name) => Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -127,23 +111,11 @@ namespace UnityEngine
         public GameObject gameObject { get => attachedObject; internal set => attachedObject = value; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            Engine.Walk(gameObject).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
+        public T GetComponentInChildren<T>(bool includeInactive = false) =>
+            Engine.Walk(gameObject).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
 
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
@@ -170,15 +142,10 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Call(this, methodName));
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -197,21 +164,10 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         [SerializeField] private Vector3 localPositionValue;
         [SerializeField] private Vector3 localScaleValue = Vector3.one;
-        [SerializeField] private Quaternion localRotationValue = Quaternion.identity;
 
         public Transform parent { get => parentValue; set => SetParent(value); }
-        public int childCount => children.Count;
         public Transform root => parentValue == null ? this : parentValue.root;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentValue == null) return;
-            parentValue.children.Remove(this);
-            parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -233,12 +189,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
-        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value; }
-        public Quaternion rotation { get => localRotationValue; set => localRotationValue = value; }
-        public Vector3 localEulerAngles { get; set; }
-        public Vector3 eulerAngles { get; set; }
-
-        public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 
         public Vector3 position
         {
@@ -259,21 +209,15 @@ namespace UnityEngine
             p -= localPosition;
             return new Vector3(s.x == 0 ? 0 : p.x / s.x, s.y == 0 ? 0 : p.y / s.y, s.z == 0 ? 0 : p.z / s.z);
         }
-
-        public void Translate(Vector3 v) => localPosition += v;
     }
 
     public class RectTransform : Transform
     {
         [SerializeField] private Vector2 sizeDeltaValue = new Vector2(100, 100);
-        [SerializeField] private Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
-        [SerializeField] private Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 pivotValue = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get => sizeDeltaValue; set => sizeDeltaValue = value; }
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Vector2 anchorMin { get => anchorMinValue; set => anchorMinValue = value; }
-        public Vector2 anchorMax { get => anchorMaxValue; set => anchorMaxValue = value; }
         public Vector2 pivot { get => pivotValue; set => pivotValue = value; }
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }

@@ -35,8 +35,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, object argument) =>
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
 
-        public int GetPersistentEventCount() => persistentCalls.Count;
-
         protected void InvokePersistent(object dynamicArgument, bool hasDynamic)
         {
             foreach (var call in persistentCalls.ToList())
@@ -96,14 +94,10 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public enum InputButton { Left, Right, Middle }
         public InputButton button { get; set; }
-        public Vector2 position { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public interface IEventSystemHandler { }
@@ -122,7 +116,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color colorValue = Color.white;
         public virtual Color color { get => colorValue; set => colorValue = value; }
-        public bool raycastTarget { get; set; } = true;
     }
 
     public class MaskableGraphic : Graphic { }
@@ -131,7 +124,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Sprite spriteValue;
         public Sprite sprite { get => spriteValue; set => spriteValue = value; }
-        public float fillAmount { get; set; } = 1f;
     }
 
     public class Selectable : UIBehaviour
@@ -190,15 +182,13 @@ namespace UnityEngine.UI
         [SerializeField] private float maxValueField = 1f;
         [SerializeField] private SliderEvent onValueChangedEvent = new SliderEvent();
         public SliderEvent onValueChanged { get => onValueChangedEvent; set => onValueChangedEvent = value; }
-        public float minValue { get => minValueField; set => minValueField = value; }
-        public float maxValue { get => maxValueField; set => maxValueField = value; }
 
         public float value
         {
             get => valueField;
             set
             {
-                value = Mathf.Clamp(value, minValue, maxValue);
+                value = Mathf.Clamp(value, minValueField, maxValueField);
                 if (valueField == value) return;
                 valueField = value;
                 onValueChanged.Invoke(value);
@@ -209,15 +199,11 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] private string textValue = "";
         [SerializeField] private OnChangeEvent onValueChangedEvent = new OnChangeEvent();
-        [SerializeField] private SubmitEvent onEndEditEvent = new SubmitEvent();
         public OnChangeEvent onValueChanged { get => onValueChangedEvent; set => onValueChangedEvent = value; }
-        public SubmitEvent onEndEdit { get => onEndEditEvent; set => onEndEditEvent = value; }
         public int caretPosition { get; set; }
-        public bool isFocused { get; private set; }
 
         public string text
         {
@@ -231,8 +217,8 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() => isFocused = false;
+        /// <summary>Focus for typing; the start program's set command types into any field.</summary>
+        public void ActivateInputField() { }
     }
 
     public class Scrollbar : Selectable

@@ -165,7 +165,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value) => isOnValue = value;
 
         public void OnPointerClick(PointerEventData eventData)
         {

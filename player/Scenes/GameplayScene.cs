@@ -70,8 +70,8 @@ namespace MelsaVo.Player
             var gameover = Player.Build.Node("Game Over", windows, false);
             var gameoverMenu = gameover.AddComponent<MenuWindow>();
             Player.Build.Label(gameover, "Header", "game_over_txt");
-            Player.Build.Label(Player.Build.MultiButton(gameover, "Restart", gameoverMenu, "Restart").gameObject, "Label", "restart_btn");
-            Player.Build.Label(Player.Build.MultiButton(gameover, "Home", gameoverMenu, "ToHome").gameObject, "Label", "home_btn");
+            Player.Build.LabelledButton(gameover, "Restart", gameoverMenu, "Restart", null, "restart_btn");
+            Player.Build.LabelledButton(gameover, "Home", gameoverMenu, "ToHome", null, "home_btn");
 
             Tutorial(hints[1].GetComponent<Button>());
             Dialogs();
@@ -157,7 +157,7 @@ namespace MelsaVo.Player
             var stars = Enumerable.Range(1, 3).Select(i => Player.Build.Image(starsObject, "Star " + i, "Star", false).gameObject).ToList();
             var reward = Player.Build.Node("Reward", go);
             var coins = Player.Build.Text(reward, "Coins");
-            Player.Build.Label(Player.Build.MultiButton(go, "Next", finish, "NextLevel").gameObject, "Label", "next_btn");
+            Player.Build.LabelledButton(go, "Next", finish, "NextLevel", null, "next_btn");
             return Player.Build.Set(finish, "stars", stars, "currencyPanelObject", reward, "levelWindowNameText", title,
                 "levelNameText", levelName, "coinsCountText", coins);
         }

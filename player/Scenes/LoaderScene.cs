@@ -63,26 +63,23 @@ namespace MelsaVo.Player
             var slots = Enumerable.Range(0, 3).Select(i => Player.Build.Button(playersWindow, "Player " + (i + 1), controller, "SelectPlayer", i)).ToList();
             var names = slots.Select(s => Player.Build.Text(s.gameObject, "Name")).ToList();
             var borders = slots.Select(s => Player.Build.Image(s.gameObject, "Border", "Profile Border")).ToList();
-            var create = Player.Build.MultiButton(playersWindow, "New", controller, "EnableCreatePlayerWindow", true);
-            Player.Build.Label(create.gameObject, "Label", "profile_new_btn");
-            Player.Build.Label(Player.Build.MultiButton(playersWindow, "Delete", controller, "EnableDeletePlayerWindow", true).gameObject, "Label", "profile_delete_btn");
-            Player.Build.Label(Player.Build.MultiButton(playersWindow, "Close", controller, "EnablePlayersWindow", false).gameObject, "Label", "close_btn");
+            var create = Player.Build.LabelledButton(playersWindow, "New", controller, "EnableCreatePlayerWindow", true, "profile_new_btn");
+            Player.Build.LabelledButton(playersWindow, "Delete", controller, "EnableDeletePlayerWindow", true, "profile_delete_btn");
+            Player.Build.LabelledButton(playersWindow, "Close", controller, "EnablePlayersWindow", false, "close_btn");
 
             var createWindow = Player.Build.Window(root, "Create Player Window");
             Player.Build.Label(createWindow, "Header", "profile_create_txt");
             var nameField = Player.Build.Node("Name", createWindow).AddComponent<InputField>();
             nameField.onValueChanged.AddPersistentListener(controller, "PlayerNameInputFieldChange");
-            var createButton = Player.Build.MultiButton(createWindow, "Create", controller, "CreatePlayer");
-            Player.Build.Label(createButton.gameObject, "Label", "profile_create_btn");
-            var cancelButton = Player.Build.MultiButton(createWindow, "Cancel", controller, "EnableCreatePlayerWindow", false);
-            Player.Build.Label(cancelButton.gameObject, "Label", "cancel_btn");
+            var createButton = Player.Build.LabelledButton(createWindow, "Create", controller, "CreatePlayer", null, "profile_create_btn");
+            var cancelButton = Player.Build.LabelledButton(createWindow, "Cancel", controller, "EnableCreatePlayerWindow", false, "cancel_btn");
             var exists = Player.Build.Label(createWindow, "Exists", "profile_exists_txt");
             exists.gameObject.SetActive(false);
 
             var deleteWindow = Player.Build.Window(root, "Delete Player Window");
             Player.Build.Label(deleteWindow, "Question", "profile_delete_question_txt");
-            Player.Build.Label(Player.Build.MultiButton(deleteWindow, "Yes", controller, "DeletePlayer").gameObject, "Label", "yes_btn");
-            Player.Build.Label(Player.Build.MultiButton(deleteWindow, "No", controller, "EnableDeletePlayerWindow", false).gameObject, "Label", "no_btn");
+            Player.Build.LabelledButton(deleteWindow, "Yes", controller, "DeletePlayer", null, "yes_btn");
+            Player.Build.LabelledButton(deleteWindow, "No", controller, "EnableDeletePlayerWindow", false, "no_btn");
 
             return Player.Build.Set(controller, "playersWindow", playersWindow.GetComponent<Window>(), "createPlayerButton", create,
                 "playersButtons", slots.Select(s => s.gameObject), "playersNamesTexts", names, "playersBackgroundImages", borders,

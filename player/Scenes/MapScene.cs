@@ -35,9 +35,9 @@ namespace MelsaVo.Player
             var levelsWindow = Player.Build.Node("Levels Window", ui, false);
             var buildingsWindow = Player.Build.Node("Buildings Window", ui, false);
 
-            MenuButton(mapLayer, "Options", map, "EnableOptions", null, "map_options_btn");
-            MenuButton(mapLayer, "Back", map, "BackToTitle", null, "map_back_btn");
-            MenuButton(mapLayer, "Buildings", map, "EnableUILayer", 3, "map_buildings_btn");
+            Player.Build.LabelledButton(mapLayer, "Options", map, "EnableOptions", null, "map_options_btn");
+            Player.Build.LabelledButton(mapLayer, "Back", map, "BackToTitle", null, "map_back_btn");
+            Player.Build.LabelledButton(mapLayer, "Buildings", map, "EnableUILayer", 3, "map_buildings_btn");
 
             // Level window: the small background of the chosen world, its name and the level slots.
             var backgroundObject = Player.Build.Node("Background", levelsWindow);
@@ -45,13 +45,13 @@ namespace MelsaVo.Player
                 Enumerable.Range(1, 2).Select(i => Player.Build.Image(backgroundObject, "World " + i, "World " + i + " Background").gameObject));
             var head = Player.Build.Text(levelsWindow, "Head");
             var slots = Enumerable.Range(1, 3).Select(i => Slot(levelsWindow, i)).ToList();
-            var close = MenuButton(levelsWindow, "Close", map, "DisableUILayer", 2, "close_btn");
+            var close = Player.Build.LabelledButton(levelsWindow, "Close", map, "DisableUILayer", 2, "close_btn");
             Player.Build.Listen(close.Button.onClick, map, "DeselectWorld");
 
             // Building window: one shop a world, shown while that world is open.
             Player.Build.Label(buildingsWindow, "Header", "map_buildings_txt");
             var shops = Enumerable.Range(1, 2).Select(i => Player.Build.Node("World " + i + " Shop", buildingsWindow)).ToList();
-            MenuButton(buildingsWindow, "Close", map, "DisableUILayer", 3, "close_btn");
+            Player.Build.LabelledButton(buildingsWindow, "Close", map, "DisableUILayer", 3, "close_btn");
 
             var worlds = new List<MapWorld>();
             for (int i = 1; i <= 2; i++)
@@ -74,13 +74,6 @@ namespace MelsaVo.Player
                 "levelWindowHeadText", head, "sceneBackgroundScrollRectMover", mover, "worldLockWindow", lockWindow,
                 "noCurrencyWindow", noCurrencyWindow, "maxOpenWorld", worlds[0], "useSubGroupsLevelsIndex", false,
                 "backgroundController", backgrounds);
-        }
-
-        private static MultipleButtonState MenuButton(GameObject parent, string name, Object target, string method, object arg, string key)
-        {
-            var button = Player.Build.MultiButton(parent, name, target, method, arg);
-            Player.Build.Label(button.gameObject, "Label", key);
-            return button;
         }
 
         /// <summary>A world: a button that selects it, a collider for the hover scaling, the settlement
@@ -155,7 +148,7 @@ namespace MelsaVo.Player
         {
             var window = Player.Build.Window(ui, name).GetComponent<Window>();
             Player.Build.Label(window.gameObject, "Text", key);
-            MenuButton(window.gameObject, "OK", window, "SetActive", false, "ok_btn");
+            Player.Build.LabelledButton(window.gameObject, "OK", window, "SetActive", false, "ok_btn");
             return window;
         }
 
@@ -168,8 +161,8 @@ namespace MelsaVo.Player
                 var frames = Enumerable.Range(1, 3).Select(i => Player.Build.Image(root, "Frame " + i, "Comics 1 Frame " + i, false).gameObject).ToList();
                 var comics = Player.Build.Add<Comics>(root, "index", 1, "mainWindow", root, "frames", frames,
                     "comicsText", Player.Build.Text(root, "Caption"));
-                MenuButton(root, "Next", comics, "NextFrame", null, "next_btn");
-                MenuButton(root, "Skip", comics, "Close", null, "skip_btn");
+                Player.Build.LabelledButton(root, "Next", comics, "NextFrame", null, "next_btn");
+                Player.Build.LabelledButton(root, "Skip", comics, "Close", null, "skip_btn");
                 return root;
             });
             var parent = Player.Build.Node("Comics", ui);
@@ -186,7 +179,7 @@ namespace MelsaVo.Player
             var animator = Player.Build.Animator(go, "Dialogs Idle");
             var background = Player.Build.Image(go, "Background", "Dialog Background", false);
             var text = Player.Build.Text(background.gameObject, "Text");
-            var skip = MenuButton(background.gameObject, "Skip", null, null, null, "skip_btn");
+            var skip = Player.Build.LabelledButton(background.gameObject, "Skip", null, null, null, "skip_btn");
             var steps = new[] { DialogAnimations.Character1Show, DialogAnimations.Character2Show, DialogAnimations.Character1Hide }
                 .Select((animation, i) => new DialogStep(animation, "dialog_1_step_" + (i + 1), 1, 3, true)
                 { StepBackgroundSprite = Player.Build.Sprite("Dialog Background " + (i + 1)), StepColor = Color.white });

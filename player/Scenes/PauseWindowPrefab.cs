@@ -15,12 +15,11 @@ namespace MelsaVo.Player
             var menuObject = Player.Build.Image(root, "Menu", "Pause Menu").gameObject;
             var menu = menuObject.AddComponent<MenuWindow>();
             Player.Build.Label(menuObject, "Header", "pause_header_txt");
-            var resume = Player.Build.MultiButton(menuObject, "Continue", menu, "Contineu");
+            var resume = Player.Build.LabelledButton(menuObject, "Continue", menu, "Contineu", null, "continue_btn");
             Player.Build.Listen(resume.Button.onClick, pause, "Destroy");
-            Player.Build.Label(resume.gameObject, "Label", "continue_btn");
-            Player.Build.Label(Player.Build.MultiButton(menuObject, "Restart", menu, "Restart").gameObject, "Label", "restart_btn");
-            Player.Build.Label(Player.Build.MultiButton(menuObject, "Home", menu, "ToHome").gameObject, "Label", "home_btn");
-            Player.Build.Label(Player.Build.MultiButton(menuObject, "Options", menu, "EnableOptions").gameObject, "Label", "options_btn");
+            Player.Build.LabelledButton(menuObject, "Restart", menu, "Restart", null, "restart_btn");
+            Player.Build.LabelledButton(menuObject, "Home", menu, "ToHome", null, "home_btn");
+            Player.Build.LabelledButton(menuObject, "Options", menu, "EnableOptions", null, "options_btn");
             return root;
         }
     }

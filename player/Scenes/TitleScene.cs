@@ -38,8 +38,8 @@ namespace MelsaVo.Player
 
             var exitWindow = Player.Build.Window(titleObject, "Exit Window");
             Player.Build.Label(exitWindow, "Question", "title_exit_question_txt");
-            Player.Build.Label(Player.Build.MultiButton(exitWindow, "Yes", title, "ExitGame").gameObject, "Label", "yes_btn");
-            Player.Build.Label(Player.Build.MultiButton(exitWindow, "No", title, "EnableExitWindow", false).gameObject, "Label", "no_btn");
+            Player.Build.LabelledButton(exitWindow, "Yes", title, "ExitGame", null, "yes_btn");
+            Player.Build.LabelledButton(exitWindow, "No", title, "EnableExitWindow", false, "no_btn");
 
             var difficultyWindow = Player.Build.Window(titleObject, "Difficulty Window");
             Player.Build.Label(difficultyWindow, "Header", "title_difficulty_txt");
@@ -49,22 +49,20 @@ namespace MelsaVo.Player
             Player.Build.Label(advanced.gameObject, "Label", "options_advanced_btn");
             var description = Player.Build.Text(difficultyWindow, "Description");
             // The window's button closes it, which saves the choice, and goes on to the map.
-            var ok = Player.Build.MultiButton(difficultyWindow, "OK", title, "EnableDifficultyWindow", false);
+            var ok = Player.Build.LabelledButton(difficultyWindow, "OK", title, "EnableDifficultyWindow", false, "ok_btn");
             ok.Button.onClick.AddPersistentListener(title, "Play");
-            Player.Build.Label(ok.gameObject, "Label", "ok_btn");
             Player.Build.Set(title, "exitWindow", exitWindow.GetComponent<Window>(), "difficultyWindow", difficultyWindow.GetComponent<Window>(),
                 "casualModeToggle", casual, "advancedModeToggle", advanced, "difficultyDiscriptionText", description);
 
             var wallpapersWindow = Player.Build.Node("Wallpapers Window", wallpaperObject, false);
             var image = Player.Build.Image(wallpapersWindow, "Wallpaper");
             var locked = Player.Build.Image(wallpapersWindow, "Lock", "Lock");
-            var set = Player.Build.MultiButton(wallpapersWindow, "Set", wallpapers, "SetWallpaper");
-            Player.Build.Label(set.gameObject, "Label", "wallpapers_set_btn");
+            var set = Player.Build.LabelledButton(wallpapersWindow, "Set", wallpapers, "SetWallpaper", null, "wallpapers_set_btn");
             Player.Build.Set(wallpapers, "wallpapersWindow", wallpapersWindow, "backgroundImage", image, "lockBackgroundObject", locked.gameObject,
                 "setWallpaperButton", set.gameObject, "backgrounds", Enumerable.Range(1, 4).Select(i => Player.Build.Sprite("Background " + i)),
                 "nextButton", Player.Build.StateButton(wallpapersWindow, "Next", wallpapers, "NextBack"),
                 "previousButton", Player.Build.StateButton(wallpapersWindow, "Previous", wallpapers, "PreviosBack"));
-            Player.Build.Label(Player.Build.MultiButton(wallpapersWindow, "Close", wallpapers, "EnableWallpaperWindow", false).gameObject, "Label", "close_btn");
+            Player.Build.LabelledButton(wallpapersWindow, "Close", wallpapers, "EnableWallpaperWindow", false, "close_btn");
         }
 
         private static TMPro.TextMeshProUGUI MenuButton(GameObject menu, string name, Object target, string method, object arg, string key, float size)

@@ -109,6 +109,14 @@ namespace MelsaVo
             if (indexLevel < Animator.Length)
                 Animator[indexLevel].Play(name);
         }
+        private void OnMouseEnter()
+        {
+            OnMouseEnterEvent.Invoke();
+        }
+        private void OnMouseExit()
+        {
+            OnMouseExitEvent.Invoke();
+        }
         /// <summary>
         /// Выбирает подгруппу и обновляет мапу
         /// </summary>

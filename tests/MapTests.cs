@@ -20,14 +20,17 @@ namespace MelsaVo.Tests
             PlayerRun.Run(save, ToMap + commands, extraArgs).Replace("\r", "");
 
         [Fact]
-        public void MapShowsTheProfileAndOpensWorldsAndLevels()
+        public void MapShowsTheProfileNamesWorldsOnHoverAndOpensWorldsAndLevels()
         {
-            var output = Run(PlayerRun.Save(PlayerRun.Profile("Ann", "30-")), "look Scene Background\nclick " + World + "2\nlook UI/World Lock Window\n" +
+            var output = Run(PlayerRun.Save(PlayerRun.Profile("Ann", "30-")), "look Scene Background\npoint " + World + "1\nlook " + World + "1\npoint " + World + "2\nlook " + World + "1\n" +
+                "click " + World + "2\nlook UI/World Lock Window\n" +
                 "click UI/World Lock Window/OK\nclick " + World + "1\nlook UI/Levels Window\nclick " + Levels + "Level 3\nlook Loading Screen\n" +
                 "click " + Levels + "Level 2\nlook Loading Screen\nwait 2\nlook Map Controller\n");
             PlayerRun.InOrder(output, "Scene Background scroll:(0.25,0)",
                 "World 1 [World 1 Button]\n      Settlement [World 1 Settlement] animator:Pulsate\n      Building 1",
                 "World 2 [World 2 Button]\n      Settlement [World 2 Settlement] animator:State 1\n      Lock [World Lock]",
+                "World 1 [World 1 Button]\n  Settlement [World 1 Settlement] animator:Pulsate\n  Name \"Green Valley\"",
+                "World 1 [World 1 Button]\n  Settlement [World 1 Settlement] animator:Pulsate\n  Building 1",
                 "World Lock Window\n  Text \"This world is closed.",
                 "Head \"GREEN VALLEY\"",
                 "Level 1 [Level 1 Button]\n    Passed [Level Passed]\n    Star 1 [Star]\n    Star 2 [Star]\n    Star 3 [Star]\n    Preview [none]\n    Name \"Old Mill\"",
@@ -37,15 +40,16 @@ namespace MelsaVo.Tests
         }
 
         [Fact]
-        public void BuildingsTakeTheirPriceAndTheLastOneOpensTheNextWorld()
+        public void BuildingsTakeTheirPriceTheLastOneOpensTheNextWorldAndAClickMovesTheMap()
         {
             var save = PlayerRun.Save(PlayerRun.Profile("Ann", "333", "a--", false, 3));
             var output = Run(save, "click UI/Map Layer/Buildings\nclick " + Shops + "1 Shop/Building 2\nlook " + World + "1/Building 2\nlook UI/Currency\n" +
                 "click " + Shops + "1 Shop/Building 1\nlook UI/Currency\nwait 2.5\nlook " + World + "2\nlook Scene Background\n" +
-                "click UI/Map Layer/Buildings\nclick " + Shops + "2 Shop/Building 3\nlook UI/No Currency Window\n");
+                "click UI/Map Layer/Buildings\nclick " + Shops + "2 Shop/Building 3\nlook UI/No Currency Window\n" +
+                "click UI/No Currency Window/OK\nclick UI/Buildings Window/Close\nclick " + World + "1\nwait 0.5\nlook Scene Background\nwait 0.6\nlook Scene Background\n");
             PlayerRun.InOrder(output, "Building 2\n  House [Building 2] spine1:Build spine0:Idle", "Amount \"1\"", "Amount \"0\"",
                 "World 2 [World 2 Button]\n  Settlement [World 2 Settlement] animator:Pulsate\n  Building 3", "Scene Background scroll:(0.75,0)",
-                "No Currency Window\n  Text \"You do not have enough gems");
+                "No Currency Window\n  Text \"You do not have enough gems", "Scene Background scroll:(0.5,0)", "Scene Background scroll:(0.25,0)");
             var saved = File.ReadAllText(Path.Combine(save, "Players"));
             Assert.Contains("\"achievedObjects\":[{\"achieved\":true,\"id\":1},{\"achieved\":true,\"id\":2},{\"achieved\":false,\"id\":3}", saved);
             Assert.Contains("\"currencyQuantity\":0", saved);
@@ -67,14 +71,15 @@ namespace MelsaVo.Tests
         }
 
         [Fact]
-        public void TheDialogStepsOnClickAndTimerIsSkippedAndNotShownAgain()
+        public void TheDialogStepsOnClickTimerAndPreviousIsSkippedAndNotShownAgain()
         {
             var save = PlayerRun.Save(PlayerRun.Profile("Ann", "1a-", dialogs: "0"));
             var output = Run(save, "click " + World + "1\nlook UI/Dialogs\nwait 1\nclick UI/Dialogs/Background\nlook UI/Dialogs\nwait 3.5\n" +
-                "look UI/Dialogs\nclick UI/Dialogs/Background/Skip\nlook UI/Dialogs\nclick " + Levels + "Close\nclick " + World + "1\nlook UI/Dialogs\n");
+                "look UI/Dialogs\nclick UI/Dialogs/Background/Previous\nlook UI/Dialogs\nclick UI/Dialogs/Background/Skip\nlook UI/Dialogs\nclick " + Levels + "Close\nclick " + World + "1\nlook UI/Dialogs\n");
             PlayerRun.InOrder(output, "Dialogs animator:Character1Show\n  Background [Dialog Background 1]\n    Text \"Hello! Welcome to the valley.\"",
                 "Dialogs animator:Character2Show\n  Background [Dialog Background 2]\n    Text \"Each picture",
                 "Dialogs animator:Character1Hide\n  Background [Dialog Background 3]\n    Text \"Spend them",
+                "Dialogs animator:Character2Show\n  Background [Dialog Background 2]\n    Text \"Each picture",
                 "Dialogs animator:Dialogs Idle\nDialogs animator:Dialogs Idle\n");
             Assert.Contains("\"dialogsShowedStates\":[{\"achieved\":true,\"id\":1}]", File.ReadAllText(Path.Combine(save, "Players")));
         }

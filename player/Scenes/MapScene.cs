@@ -13,7 +13,7 @@ namespace MelsaVo.Player
 {
     public static class MapScene
     {
-        /// <summary>Building prices by id; a first pass of a level pays 1, so one world's three levels buy its two buildings.</summary>
+        /// <summary>Building prices by id; a first pass of a level pays what its bonuses collected, a replay pays 1.</summary>
         private static readonly int[] Prices = { 1, 2, 1, 2 };
 
         public static void Build()
@@ -56,7 +56,7 @@ namespace MelsaVo.Player
             var worlds = new List<MapWorld>();
             for (int i = 1; i <= 2; i++)
             {
-                var world = World(content.gameObject, i, i == 1 ? -500 : 500, shops[i - 1]);
+                var world = World(content.gameObject, i, i == 1 ? -500 : 500, shops[i - 1], mover);
                 for (int b = i * 2 - 1; b <= i * 2; b++) Building(world.gameObject, b, shops[i - 1]);
                 worlds.Add(world);
             }
@@ -76,9 +76,9 @@ namespace MelsaVo.Player
                 "backgroundController", backgrounds);
         }
 
-        /// <summary>A world: a button that selects it, a collider for the hover scaling, the settlement
-        /// animator, a lock shown while closed and a name shown on hover.</summary>
-        private static MapWorld World(GameObject content, int id, float x, GameObject shop)
+        /// <summary>A world: a button that selects it and moves the map to it, a collider for the hover
+        /// scaling, the settlement animator, a lock shown while closed and a name shown on hover.</summary>
+        private static MapWorld World(GameObject content, int id, float x, GameObject shop, ScrollRectMover mover)
         {
             var button = Player.Build.Button(content, "World " + id);
             var go = button.gameObject;
@@ -98,6 +98,7 @@ namespace MelsaVo.Player
             Player.Build.Listen(world.OnMouseEnterEvent, name, "SetActive", true);
             Player.Build.Listen(world.OnMouseExitEvent, name, "SetActive", false);
             Player.Build.Listen(button.onClick, world, "SelectSubgroupsLevels", 0);
+            Player.Build.Listen(button.onClick, mover, "MoveTo", go.transform);
             return world;
         }
 
@@ -172,7 +173,7 @@ namespace MelsaVo.Player
         }
 
         /// <summary>The dialog that starts when world 1 is chosen with level 2 newly available: three
-        /// steps, each advanced by a click after a second or by its timer, all skippable.</summary>
+        /// steps, each advanced by a click after a second or by its timer, stepped back by Previous, all skippable.</summary>
         private static void Dialogs(GameObject ui)
         {
             var go = Player.Build.Node("Dialogs", ui);
@@ -180,6 +181,7 @@ namespace MelsaVo.Player
             var background = Player.Build.Image(go, "Background", "Dialog Background", false);
             var text = Player.Build.Text(background.gameObject, "Text");
             var skip = Player.Build.LabelledButton(background.gameObject, "Skip", null, null, null, "skip_btn");
+            var previous = Player.Build.Button(background.gameObject, "Previous");
             var steps = new[] { DialogAnimations.Character1Show, DialogAnimations.Character2Show, DialogAnimations.Character1Hide }
                 .Select((animation, i) => new DialogStep(animation, "dialog_1_step_" + (i + 1), 1, 3, true)
                 { StepBackgroundSprite = Player.Build.Sprite("Dialog Background " + (i + 1)), StepColor = Color.white });
@@ -189,6 +191,7 @@ namespace MelsaVo.Player
             var dialogs = Player.Build.Add<DialogsController>(go, "animator", animator, "backgroundImage", background, "dialogText", text,
                 "skipButtonObject", skip.gameObject, "dialogPages", new[] { page });
             Player.Build.Listen(skip.Button.onClick, dialogs, "SkipDialog");
+            Player.Build.Listen(previous.onClick, dialogs, "PreviousStep");
         }
     }
 }

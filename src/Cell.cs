@@ -516,6 +516,9 @@ namespace MelsaVo
             //If need paint cell
             if (MyColor == GameplayController.Instance.CurrentColor)
             {
+                // The hinted cell is its own stroke start, so PaintCell paints it whichever cell
+                // was painted or pressed before.
+                GameplayController.Instance.CurrentIndex = Index;
                 PaintCell();
             }
 

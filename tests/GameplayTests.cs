@@ -107,15 +107,18 @@ namespace MelsaVo.Tests
         }
 
         [Fact]
-        public void HintsRevealCellsAndThenCoolDown()
+        public void HintsRevealCellsAndThenCoolDownWithTheirBlockersTakingTheClicks()
         {
             var output = Run(Save("000"), 3, "click GUI/Hint 1\nlook Effects/Hint Objects\nwait 1\nlook Grid/Cells\nlook GUI/Hint 1\nwait 10\nlook GUI/Hint 1\n" +
-                $"click GUI/Hint 2\nlook GUI/Hint 2 Window\nclick {Cells}62\nwait 0.3\nlook {Cells}52\nlook {Cells}61\nlook {Cells}63\nlook GUI/Hint 2\nlook GUI/Hint 2 Window\n");
+                "click GUI/Hint 1\nlook Effects/Hint Objects\nlook GUI/Hint 1\n" +
+                $"click GUI/Hint 2\nlook GUI/Hint 2 Window\nclick {Cells}54\nwait 0.3\nlook {Cells}44\nlook {Cells}55\nlook {Cells}53\nlook {Cells}64\nlook GUI/Hint 2\n" +
+                "click GUI/Hint 2\nlook GUI/Hint 2 Window\nwait 20\nclick GUI/Hint 1\nlook Effects/Hint Objects\n");
             PlayerRun.InOrder(output, "Hint Objects\n  Hint Object(Clone) [Hint Star]", "Cells\n", "Hint 1 [Hint 1 Button]",
                 "Blocker [Hint Blocker] animator:Cooldown State=0", "Blocker [Hint Blocker] animator:Cooldown State=2",
-                "Hint 2 Window \"Choose a cell", "Cell(Clone) [Cell Back]\n  " + Blue,
+                "Hint Objects\nHint 1 [Hint 1 Button]\n  Label \"Reveal a cell\"\n  Blocker [Hint Blocker] animator:Cooldown State=2",
+                "Hint 2 Window \"Choose a cell", "Cell(Clone) [Cell Back]\n  " + Blue, "Cell(Clone) [Cell Back]\n  " + Blue,
                 "Hover Shadow [Hover Shadow]\n  Block [Cross Mark]", "Hover Shadow [Hover Shadow]\n  Block [Cross Mark]",
-                "Blocker [Hint Blocker] animator:Cooldown State=0", "Hint 2 Window (inactive)");
+                "Blocker [Hint Blocker] animator:Cooldown State=0", "Hint 2 Window (inactive)", "Hint Objects\n  Hint Object(Clone) [Hint Star]");
             var cells = output.Substring(output.IndexOf("Cells\n", StringComparison.Ordinal));
             Assert.Equal(1, Count(cells.Substring(0, cells.IndexOf("Hint 1 [", StringComparison.Ordinal)), Blue));
         }

@@ -115,7 +115,8 @@ namespace MelsaVo.Player
                 "lockImage", Player.Build.Image(go, "Lock", "Color Lock").gameObject);
         }
 
-        /// <summary>A hint button; its blocker shows the cooldown and hides when the hint is ready again.</summary>
+        /// <summary>A hint button; its blocker shows the cooldown and hides when the hint is ready again. Drawn
+        /// over the whole button, the blocker takes the clicks meanwhile and does nothing with them.</summary>
         private static Hint Hint(GameObject parent, string name, HintType type, float cooldown, Vector3 position, GameObject window, GameObject markers)
         {
             var button = Player.Build.Button(parent, name);
@@ -125,6 +126,11 @@ namespace MelsaVo.Player
             Player.Build.Listen(button.onClick, hint, "Use");
             Player.Build.Label(go, "Label", "game_" + name.Replace(" ", "_").ToLower() + "_btn");
             var blocker = Player.Build.Image(go, "Blocker", "Hint Blocker", false);
+            blocker.gameObject.AddComponent<Button>();
+            var cover = blocker.GetComponent<RectTransform>();
+            cover.anchorMin = Vector2.zero;
+            cover.anchorMax = Vector2.one;
+            cover.sizeDelta = Vector2.zero;
             // The component wakes disabled: the hint is ready until its first use starts the cooldown.
             hint.enabled = false;
             return Player.Build.Set(hint, "type", type, "cooldownTime", cooldown, "blockerObject", blocker.gameObject,

@@ -622,10 +622,19 @@ namespace UnityEngine
         private static GameObject FirstHandler<T>(GameObject go) =>
             Chain(go).FirstOrDefault(g => g.activeInHierarchy && g.GetComponents<T>().Any(h => !(h is Behaviour b) || b.enabledLive));
 
+        /// <summary>What is drawn on top at an object's place, as the event system's raycast finds it: its last
+        /// active child whose anchors stretch it over the whole object, followed down; else the object itself.</summary>
+        private static GameObject Top(GameObject go)
+        {
+            var cover = go.transform.Cast<RectTransform>().LastOrDefault(r => r.gameObject.activeSelf && r.anchorMin == Vector2.zero
+                && r.anchorMax == Vector2.one && r.sizeDelta.x >= 0 && r.sizeDelta.y >= 0);
+            return cover == null ? go : Top(cover.gameObject);
+        }
+
         private static void DispatchInput()
         {
             if (Object.IsNull(hovered)) hovered = null;
-            var target = Object.IsNull(Pointed) || !Pointed.activeInHierarchy ? null : Pointed;
+            var target = Object.IsNull(Pointed) || !Pointed.activeInHierarchy ? null : Top(Pointed);
             var data = new PointerEventData();
             if (target != hovered)
             {

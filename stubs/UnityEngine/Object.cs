@@ -215,10 +215,14 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2 sizeDeltaValue = new Vector2(100, 100);
         [SerializeField] private Vector2 pivotValue = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get => sizeDeltaValue; set => sizeDeltaValue = value; }
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector2 pivot { get => pivotValue; set => pivotValue = value; }
+        public Vector2 anchorMin { get => anchorMinValue; set => anchorMinValue = value; }
+        public Vector2 anchorMax { get => anchorMaxValue; set => anchorMaxValue = value; }
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 }

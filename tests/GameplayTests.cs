@@ -170,12 +170,12 @@ namespace MelsaVo.Tests
         public void PreviewCaptureWritesThePictureAndMovesOn()
         {
             var data = PlayerRun.DataCopy(false);
-            Directory.CreateDirectory(Path.Combine(data, "Resources/Level Preview/World 1"));
+            var start = DateTime.UtcNow;
             var output = Run(Save("10-"), 2,
                 "look Level Preview Maker\n" + Drag(1, 3) + Drag(5, 9) + Drag(11, 13) + $"click {Cells}17\nwait 0.3\n" + Drag(21, 23) +
                 $"wait 8\nkey Space\nwait 0.5\nlook {Cells}0\nlook Windows/Finish\n", "--data \"" + data + "\" --preview");
             PlayerRun.InOrder(output, "Level Preview Maker\n", "[log] Saved: /Resources/Level Preview/World 1/Level 2.png", "Cell(Clone) [Cell Back]\n", "Finish (inactive)");
-            Assert.True(new FileInfo(Path.Combine(data, "Resources/Level Preview/World 1/Level 2.png")).Length > 0);
+            Assert.True(File.GetLastWriteTimeUtc(Path.Combine(data, "Resources/Level Preview/World 1/Level 2.png")) >= start);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace MelsaVo.Tests
                 "World 1 [World 1 Button]\n  Settlement [World 1 Settlement] animator:Pulsate\n  Building 1",
                 "World Lock Window\n  Text \"This world is closed.",
                 "Head \"GREEN VALLEY\"",
-                "Level 1 [Level 1 Button]\n    Passed [Level Passed]\n    Star 1 [Star]\n    Star 2 [Star]\n    Star 3 [Star]\n    Preview [none]\n    Name \"Old Mill\"",
+                "Level 1 [Level 1 Button]\n    Passed [Level Passed]\n    Star 1 [Star]\n    Star 2 [Star]\n    Star 3 [Star]\n    Preview [Level 1]\n    Name \"Old Mill\"",
                 "Level 2 [Level 2 Button]\n    Open [Level Open]\n    Preview",
                 "Level 3 [Level 3 Button]\n    Closed [Level Closed]\n    Preview",
                 "Loading Screen animator:- Loading=False", "Loading Screen animator:- Loading=True", "[player] no object at Map Controller");

@@ -1,4 +1,5 @@
 // The start jobs, played through the player: boot, profiles, options, the title screen, wallpapers, exit.
+using System;
 using System.IO;
 using Microsoft.Win32;
 using Xunit;
@@ -84,6 +85,7 @@ namespace MelsaVo.Tests
             Assert.Contains("Wallpaper [Background 3]\n  Lock [Lock]", output.Replace("\r", ""));
             using (var key = Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop"))
                 Assert.Equal("2", key.GetValue("WallpaperStyle"));
+            Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../Assets/Resources/Backgrounds/Background 2.jpg")));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace MelsaVo.Player
             var locked = Player.Build.Image(wallpapersWindow, "Lock", "Lock");
             var set = Player.Build.LabelledButton(wallpapersWindow, "Set", wallpapers, "SetWallpaper", null, "wallpapers_set_btn");
             Player.Build.Set(wallpapers, "wallpapersWindow", wallpapersWindow, "backgroundImage", image, "lockBackgroundObject", locked.gameObject,
-                "setWallpaperButton", set.gameObject, "backgrounds", Enumerable.Range(1, 4).Select(i => Player.Build.Sprite("Background " + i)),
+                "setWallpaperButton", set.gameObject, "backgrounds", Enumerable.Range(1, 4).Select(i => Resources.Load<Sprite>("Backgrounds/Background " + i)),
                 "nextButton", Player.Build.StateButton(wallpapersWindow, "Next", wallpapers, "NextBack"),
                 "previousButton", Player.Build.StateButton(wallpapersWindow, "Previous", wallpapers, "PreviosBack"));
             Player.Build.LabelledButton(wallpapersWindow, "Close", wallpapers, "EnableWallpaperWindow", false, "close_btn");

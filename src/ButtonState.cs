@@ -54,11 +54,11 @@ namespace MelsaVo
 
         /// <summary>
         /// Resets the look on every activation so a stale hover or press sprite is not shown; press
-        /// and disabled flags stay as they were.
+        /// and disabled flags stay as they were, and a disabled button keeps its disabled sprite.
         /// </summary>
         private void OnEnable()
         {
-            ButtonImage.sprite = Normal;
+            ButtonImage.sprite = OnDisabled ? Disable : Normal;
             
             OnHover = false;    
         } 

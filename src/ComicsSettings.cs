@@ -59,9 +59,9 @@ namespace MelsaVo
                     achievedObjectsCount++;
 
             // The comic becomes eligible once progress reaches its world and level. With World 2
-            // and Level 3, a player at world 2, level 3 passes, while level 2 fails because 3 <= 2
-            // is false. Comics already seen never pass.
-            return World <= worldData.Id && Level <= levelData.Id && 
+            // and Level 3, a player at world 2, level 3 or at any level of world 3 passes, while
+            // world 2, level 2 fails because 3 <= 2 is false. Comics already seen never pass.
+            return (World < worldData.Id || World == worldData.Id && Level <= levelData.Id) && 
                     worldData.IsOpen && achievedObjectsCount == AchievedObjects.Count && 
                     !PlayerController.Instance.GetComicsState(Id).Achieved;
         }

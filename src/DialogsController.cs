@@ -148,8 +148,8 @@ namespace MelsaVo
         }
 
         /// <summary>
-        /// An out-of-range index changes nothing. If the page throws while starting, CurrentPage
-        /// stays set but the background is not turned on.
+        /// An out-of-range index, or a page that throws while starting, leaves no page current and
+        /// the background off.
         /// </summary>
         public void EnablePage(int value)
         {
@@ -159,7 +159,7 @@ namespace MelsaVo
                 CurrentPage.Initialize();
                 BackgroundImage.gameObject.SetActive(true);
             }
-            catch { }
+            catch { CurrentPage = null; }
         }
 
         /// <summary>

@@ -199,15 +199,15 @@ namespace MelsaVo
 		}
 
 		/// <summary>
-		/// Only acts while a cooldown is running. The new value is clamped so it never exceeds
-		/// CooldownTime.
+		/// Only acts while a cooldown is running, and takes a sixth of CooldownTime off the time
+		/// left. The new value is clamped so it never exceeds CooldownTime.
 		/// </summary>
 		public void ReduceCooldownTime()
 		{
 			if (enabled)
 			{
 				float reduceTime = CooldownTime / 6f;
-				CurrentCooldownTime = (CurrentCooldownTime % reduceTime) * reduceTime - reduceTime;
+				CurrentCooldownTime -= reduceTime;
 				if (CurrentCooldownTime > CooldownTime)
 				{
 					CurrentCooldownTime = CooldownTime;

@@ -52,8 +52,9 @@ namespace MelsaVo
 				yield return null;
 			}
 
-			// The marker is hidden at once but destroyed a second later, so the rest of this
-			// coroutine still runs. The cell is hinted, and any drawing in progress is cancelled.
+			// The marker is hidden at once, which stops this coroutine at its next wait, so its
+			// destruction a second later is asked for now. The cell is hinted, and any drawing in
+			// progress is cancelled.
 			gameObject.SetActive(false);
 			AudioController.PlaySound(AudioKey.Hint1);
 			CurrentCell.Hint();
@@ -62,9 +63,7 @@ namespace MelsaVo
 			GameplayController.Instance.CurrentDrawingType = DrawingType.None;
 			GameplayController.Instance.ResetPaintStack();
 
-			yield return new WaitForSeconds(1f);
-
-			Destroy(gameObject);
+			Destroy(gameObject, 1f);
 		}
 	}
 }

@@ -81,6 +81,7 @@ namespace MelsaVo
             renderResult.ReadPixels(rect, 0, 0);
 
             byte[] byteArray = renderResult.EncodeToPNG();
+            Destroy(renderResult);
             // The World folder must already exist; WriteAllBytes does not create it.
             File.WriteAllBytes(Application.dataPath + "/Resources/Level Preview/World " + finish.World + "/Level " + finish.Level + ".png", byteArray);
             Debug.Log("Saved: " + "/Resources/Level Preview/World " + finish.World + "/Level " + finish.Level + ".png");

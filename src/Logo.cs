@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,11 +62,11 @@ namespace MelsaVo
 				}
 			}
 
-			LoadLogo();
+			StartCoroutine(LoadLogo());
 		}
 
 		//----------------------------------------------------------------------------
-		private void LoadLogo()
+		private IEnumerator LoadLogo()
 		{
 			// A logo loaded from a file is cached in a static field, so later scenes reuse it
 			// without reading the file again.
@@ -82,11 +83,12 @@ namespace MelsaVo
 
 					if (File.Exists(filePath))
 					{
-						// WWW on a local file path reads it in one step, without waiting for a
-						// download.
+						// The texture is read once the request has finished.
 						www = new WWW("file:///" + filePath);
+						yield return www;
 						CurrentLogo = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10); ;
 						CurrentImage.sprite = CurrentLogo;
+						www.Dispose();
 					}
 				}
 			}

@@ -131,8 +131,9 @@ namespace MelsaVo
                 {
                     // Stored before SelectWorld so that the slot renumbering there uses the new
                     // index. SelectWorld does nothing if this world is already current, so the
-                    // slots keep their old ids until the world is deselected.
+                    // world is deselected first and the slots take the new subgroup's ids.
                     CurrentIndexSubgroupsLevels = index;
+                    MapController.Instance.DeselectWorld();
                     MapController.Instance.SelectWorld(this);
                 }
                 else

@@ -82,7 +82,7 @@ namespace MelsaVo
 		public Number(string value, Color color)
 		{
 			MyValue = value;
-			MyColor = color;
+			myColor = color;
 		}
 
 		public Number(string value, Color color, List<Cell> cells) : this(value, color)

@@ -103,11 +103,13 @@ namespace MelsaVo
 
 		public void ActivedWithWaitTime(float value)
 		{
+			StopAllCoroutines();
 			StartCoroutine(Actived(value));
 		}
 
 		public void DisableWithWaitTime(float value)
 		{
+			StopAllCoroutines();
 			StartCoroutine(Disable(value));
 		}
 	}

@@ -434,11 +434,11 @@ namespace MelsaVo
 
         private void FixedUpdate()
         {
-            // While the panel is visible, the toggle keeps following the real screen mode. Setting
-            // EnableFullScreen here also calls SetResolution on every fixed step.
+            // While the panel is visible, the toggle keeps following the real screen mode. The
+            // field is set directly, so the resolution is left alone.
             if(OptionsWindow.gameObject.activeInHierarchy)
             {
-                EnableFullScreen = Screen.fullScreen;
+                enableFullScreen = Screen.fullScreen;
                 FullScreenToggle.isOn = Screen.fullScreen;
             }
         }

@@ -2,7 +2,8 @@
  * Slides a single page object between evenly spaced positions and keeps the next and previous
  * buttons in step with the current index. The target for page n is StartPagePosition +
  * StepPagePosition * n. The MovePages coroutine moves the page there and raises MovingPage while
- * it runs, so NextPage and PreviousPage ignore clicks until the slide ends. LastPage and ResetPage
+ * it runs, so NextPage and PreviousPage ignore clicks until the slide ends; a slide cut short by
+ * disabling the object goes on when it is enabled again. LastPage and ResetPage stop any slide and
  * jump to their position at once with no animation. Button states are recomputed from CurrentPage
  * and MaxPages after every move.
  */
@@ -86,6 +87,8 @@ namespace MelsaVo
         /// </summary>
         private void OnEnable()
         {
+            if (MovingPage)
+                StartCoroutine(MovePages(StartPagePosition + StepPagePosition * CurrentPage));
             // With MaxPages 3 and CurrentPage 0, previous is disabled and next enabled; with
             // CurrentPage 2 it is the reverse; with CurrentPage 1 both are enabled.
             if (MaxPages > 0)
@@ -146,8 +149,10 @@ namespace MelsaVo
         /// </summary>
         public void LastPage()
         {
-            // Sets the position directly instead of through MovePages, so MovingPage is not
-            // touched; when MaxPages is 0 the setter turns -1 into 0.
+            // Stops a running slide and sets the position directly instead of through MovePages;
+            // when MaxPages is 0 the setter turns -1 into 0.
+            StopAllCoroutines();
+            MovingPage = false;
             CurrentPage = MaxPages - 1;
             PreviosPageButton.Enabled();
             NextPageButton.Disabled();
@@ -159,6 +164,8 @@ namespace MelsaVo
         /// </summary>
         public void ResetPage()
         {
+            StopAllCoroutines();
+            MovingPage = false;
             CurrentPage = 0;
             PreviosPageButton.Disabled();
             NextPageButton.Enabled();
@@ -196,8 +203,9 @@ namespace MelsaVo
         /// <param name="page">Страница, на которую нужно перейти</param>
         public void SetPage(int page)
         {
-            // Button state comes from CurrentPage, not from the page argument; NextPage and
+            // The page becomes CurrentPage, which the button state comes from; NextPage and
             // PreviousPage pass CurrentPage itself.
+            CurrentPage = page;
             StartCoroutine(MovePages(StartPagePosition + StepPagePosition * page));
             if (MaxPages > 0)
             {

@@ -294,15 +294,24 @@ namespace MelsaVo
         }
 
         /// <summary>
-        /// With no save file, or a file holding an empty list, the create-profile window is
-        /// deferred until the Title scene loads, since that window cannot be shown before the scene
-        /// exists.
+        /// With no save file, or a file holding an empty list or one that can't be read, the
+        /// create-profile window is deferred until the Title scene loads, since that window cannot
+        /// be shown before the scene exists.
         /// </summary>
         public void Initialize()
         {
             if (File.Exists(Application.persistentDataPath + "/Players"))
             {
-                LoadData();
+                // A file that can't be read, such as one cut short by an interrupted write, is
+                // logged and counts as holding no profiles.
+                try
+                {
+                    LoadData();
+                }
+                catch (System.Exception ex)
+                {
+                    Debug.LogError(ex.Message);
+                }
                 if (Players.Count <= 0)
                 {
                     SceneManager.sceneLoaded += OnSceneLoaded;
@@ -319,7 +328,7 @@ namespace MelsaVo
 
         /// <summary>
         /// Throws if the file is missing or unreadable; Initialize only calls it after checking the
-        /// file exists. If no stored profile has IsSelected set, CurrentPlayerData keeps its
+        /// file exists, and logs what it throws. If no stored profile has IsSelected set, CurrentPlayerData keeps its
         /// previous value.
         /// </summary>
         public void LoadData()
@@ -500,8 +509,8 @@ namespace MelsaVo
 
         /// <summary>
         /// After removing the current profile the first remaining one becomes current. With none
-        /// left, CurrentPlayerData still points at the removed profile until a new one is created,
-        /// and the create window opens with Cancel disabled.
+        /// left, the empty list is saved, CurrentPlayerData still points at the removed profile
+        /// until a new one is created, and the create window opens with Cancel disabled.
         /// </summary>
         public void DeletePlayer()
         {
@@ -512,6 +521,7 @@ namespace MelsaVo
             }
             else
             {
+                SaveData();
                 EnableCreatePlayerWindow(true);
             }
             ResetPlayersButtons();

@@ -141,7 +141,7 @@ namespace MelsaVo
         private IEnumerator MoveToTarget(Vector3 targetPosition)
         {
             // Start values are kept apart from the targets; a disabled axis keeps its current
-            // value so it already counts as arrived.
+            // value.
             float baseHorizontalNormalizedPosition = ScrollRect.horizontalNormalizedPosition;
             float baseVerticalNormalizedPosition = ScrollRect.verticalNormalizedPosition;
 
@@ -160,26 +160,25 @@ namespace MelsaVo
                 verticalNormalizedPosition = Mathf.Clamp((ScrollRect.content.transform.InverseTransformPoint(targetPosition).y + (ScrollRect.content.sizeDelta.y / 2)) / ScrollRect.content.sizeDelta.y, 0, 1);
             }
 
-            // Exact float comparison; the loop ends once the lerp factor reaches 1 and the setter
-            // returns the target value.
-            while (ScrollRect.horizontalNormalizedPosition != horizontalNormalizedPosition || ScrollRect.verticalNormalizedPosition != verticalNormalizedPosition)
+            // The loop ends on the lerp factor, not on what the getters return: the last pass,
+            // with the factor at 1 or past it, sets the targets themselves.
+            while (tempTime < 1)
             {
+                // Time.deltaTime is used, so the move pauses while timeScale is zero.
+                tempTime += Time.deltaTime;
+
                 if (ScrollRect.horizontal)
                 {
                     ScrollRect.horizontalNormalizedPosition = Mathf.Lerp(baseHorizontalNormalizedPosition, horizontalNormalizedPosition, tempTime);
-                    // With both axes enabled the coroutine yields twice per pass, yet only one
-                    // frame's deltaTime is added, so the move runs about half as fast.
-                    yield return null;
                 }
 
                 if (ScrollRect.vertical)
                 {
                     ScrollRect.verticalNormalizedPosition = Mathf.Lerp(baseVerticalNormalizedPosition, verticalNormalizedPosition, tempTime);
-                    yield return null;
                 }
 
-                // Time.deltaTime is used, so the move pauses while timeScale is zero.
-                tempTime += Time.deltaTime;
+                // One frame a pass, whichever axes are enabled.
+                yield return null;
             }
         }
 
@@ -206,8 +205,16 @@ namespace MelsaVo
         {
             if (ScrollRect != null)
             {
-                // Always drives the vertical axis, whichever axis the scroll rect actually uses.
-                ScrollRect.verticalNormalizedPosition = value;
+                // Drives the axis that OnScrollRectValueChanged shows on the scrollbar: the vertical
+                // one when it is enabled, else the horizontal one.
+                if (ScrollRect.vertical)
+                {
+                    ScrollRect.verticalNormalizedPosition = value;
+                }
+                else if (ScrollRect.horizontal)
+                {
+                    ScrollRect.horizontalNormalizedPosition = value;
+                }
             }
         }
 

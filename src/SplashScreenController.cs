@@ -72,8 +72,8 @@ namespace MelsaVo
                     string tempPathPng = Application.dataPath + "/../logo/" + (i + 1) + ".png";
                     string tempPathJpeg = Application.dataPath + "/../logo/" + (i + 1) + ".jpg";
 
-                    // An empty path means neither file exists for this index, so the slot keeps
-                    // its assigned sprite.
+                    // An empty path means neither file exists for this index, so no image takes
+                    // it.
                     string finalPath = File.Exists(tempPathPng) ? tempPathPng : File.Exists(tempPathJpeg) ? tempPathJpeg : "";
 
                     if (finalPath != "")
@@ -82,24 +82,25 @@ namespace MelsaVo
 
                         yield return _www;
 
-                        // Image i gets file i + 1 even when earlier files are missing, while count
-                        // only counts the files found. With files 1 and 3 present,
-                        // SplashScreenCount becomes 2.
-                        SplashScreenImages[i].sprite = Sprite.Create(_www.texture, new Rect(0, 0, _www.texture.width, _www.texture.height), new Vector2(0, 0), 10f);
+                        // The files found fill the images in order, so a gap in the numbering
+                        // leaves none of them out. With files 1 and 3 present, images 0 and 1
+                        // show them and SplashScreenCount becomes 2.
+                        SplashScreenImages[count].sprite = Sprite.Create(_www.texture, new Rect(0, 0, _www.texture.width, _www.texture.height), new Vector2(0, 0), 10f);
 
-                        SplashScreenTransfroms[i].sizeDelta = new Vector2(_www.texture.width, _www.texture.height);
+                        SplashScreenTransfroms[count].sizeDelta = new Vector2(_www.texture.width, _www.texture.height);
+
+                        _www.Dispose();
 
                         count++;
                     }
                 }
 
+                // When no files are found, the assigned splash objects are shown as they are.
                 if (count > 0)
                 {
                     SplashScreenCount = count;
-                    // When no files are found, nothing is shown in these branches and Initialized
-                    // is still set, so only a key press moves things on.
-                    StartCoroutine(SetSplash(CurrentSplashScreen));
                 }
+                StartCoroutine(SetSplash(CurrentSplashScreen));
 
             }
             else if(Directory.Exists(Application.dataPath + "/Resources/logo/"))
@@ -121,9 +122,11 @@ namespace MelsaVo
 
                         yield return _www;
 
-                        SplashScreenImages[i].sprite = Sprite.Create(_www.texture, new Rect(0, 0, _www.texture.width, _www.texture.height), new Vector2(0, 0), 10f);
+                        SplashScreenImages[count].sprite = Sprite.Create(_www.texture, new Rect(0, 0, _www.texture.width, _www.texture.height), new Vector2(0, 0), 10f);
 
-                        SplashScreenTransfroms[i].sizeDelta = new Vector2(_www.texture.width, _www.texture.height);
+                        SplashScreenTransfroms[count].sizeDelta = new Vector2(_www.texture.width, _www.texture.height);
+
+                        _www.Dispose();
 
                         count++;
                     }
@@ -132,8 +135,8 @@ namespace MelsaVo
                 if (count > 0)
                 {
                     SplashScreenCount = count;
-                    StartCoroutine(SetSplash(CurrentSplashScreen));
                 }
+                StartCoroutine(SetSplash(CurrentSplashScreen));
             }
             else
             {

@@ -153,19 +153,19 @@ namespace MelsaVo
         }
 
         /// <summary>
-        /// Maps pixels into a range of 0 to 4 before clamping. Example: x = 960 on a 1920-wide
-        /// screen gives 2, inside the -3 to 3 back range. Inputs are never negative, so the lower
-        /// limits never apply.
+        /// Maps pixels into a range of -2 to 2, centred on the screen, before clamping. Example: x
+        /// = 960 on a 1920-wide screen gives 0, and x = 1920 gives 2, inside the -3 to 3 back
+        /// range.
         /// </summary>
         private float ClampX(float position, float min, float max)
         {
-            position = position / Screen.width * 4f;
+            position = position / Screen.width * 4f - 2f;
             return Mathf.Clamp(position, min, max);
         }
 
         private float ClampY(float position, float min, float max)
         {
-            position = position / Screen.height * 4f;
+            position = position / Screen.height * 4f - 2f;
             return Mathf.Clamp(position, min, max);
         }
 

@@ -3,7 +3,7 @@
  * in the inspector for one tutorial step. While the step object is enabled, each listed Button
  * forwards its clicks to ButtonEvent: OnEnable adds the listeners and OnDisable removes them.
  * Update counts idle seconds, fires NoActionEvent at the limit and turns mouse releases into the
- * click events. If grid cells are listed, a coroutine started in Start polls GameplayController
+ * click events. If grid cells are listed, a coroutine started in OnEnable polls GameplayController
  * every frame until they are all done. Most handlers also invoke DisableActionEvenet and zero the
  * idle timer.
  */
@@ -93,13 +93,6 @@ namespace MelsaVo
         {
             Starting.Invoke();
             CurrentNoActionTime = 0f;
-
-            // Start runs only once per object, and Unity stops coroutines when the object is
-            // deactivated, so monitoring is not resumed after the step is re-enabled.
-            if (CellsToMonitor.Count > 0)
-            {
-                StartCoroutine(Monitor());
-            }
         }
 
         private void Update()
@@ -132,6 +125,12 @@ namespace MelsaVo
 
         private void OnEnable()
         {
+            // Unity stops coroutines when the object is deactivated, so monitoring starts again
+            // each time the step is enabled.
+            if (CellsToMonitor.Count > 0)
+            {
+                StartCoroutine(Monitor());
+            }
             Initialize();
             Enabled.Invoke();
             DisableActionEvenet.Invoke();

@@ -236,6 +236,8 @@ namespace MelsaVo
                 key.SetValue(@"TileWallpaper", 1.ToString());
             }
 
+            key.Close();
+
             // Here we go
             try
             {

@@ -1,7 +1,7 @@
 /*
  * Scales its object toward 1.1 on mouse enter and back to 1 on mouse exit. It also offers Pulsate,
  * an endless coroutine that swings the scale between those two sizes. Each effect is a coroutine,
- * and every enter or exit starts a new one.
+ * and every enter or exit stops the running one before it starts its own.
  */
 using System.Collections;
 using UnityEngine;
@@ -12,10 +12,12 @@ namespace MelsaVo
     {
         public void OnMouseEnter()
         {
+            StopAllCoroutines();
             StartCoroutine(Scale());
         }
         public void OnMouseExit()
         {
+            StopAllCoroutines();
             StartCoroutine(Normalize());
         }
         public IEnumerator Scale()
@@ -23,16 +25,16 @@ namespace MelsaVo
             while (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
             {
                 gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, new Vector3(1.1f, 1.1f, 1.1f), 0.01f);
+                yield return null;
             }
-            yield return null;
         }
         public IEnumerator Normalize()
         {
             while (gameObject.transform.localScale != new Vector3(1, 1, 1))
             {
                 gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, new Vector3(1, 1, 1), 0.1f);
+                yield return null;
             }
-            yield return null;
         }
         public IEnumerator Pulsate()
         {

@@ -112,13 +112,14 @@ namespace MelsaVo.Tests
             var output = Run(Save("000"), 3, "click GUI/Hint 1\nlook Effects/Hint Objects\nwait 1\nlook Grid/Cells\nlook GUI/Hint 1\nwait 10\nlook GUI/Hint 1\n" +
                 "click GUI/Hint 1\nlook Effects/Hint Objects\nlook GUI/Hint 1\n" +
                 $"click GUI/Hint 2\nlook GUI/Hint 2 Window\nclick {Cells}54\nwait 0.3\nlook {Cells}44\nlook {Cells}55\nlook {Cells}53\nlook {Cells}64\nlook GUI/Hint 2\n" +
-                "click GUI/Hint 2\nlook GUI/Hint 2 Window\nwait 20\nclick GUI/Hint 1\nlook Effects/Hint Objects\n");
+                "click GUI/Hint 2\nlook GUI/Hint 2 Window\nwait 20\nclick GUI/Hint 1\nlook Effects/Hint Objects\nwait 2\nlook Effects/Hint Objects/#0\n");
             PlayerRun.InOrder(output, "Hint Objects\n  Hint Object(Clone) [Hint Star]", "Cells\n", "Hint 1 [Hint 1 Button]",
                 "Blocker [Hint Blocker] animator:Cooldown State=0", "Blocker [Hint Blocker] animator:Cooldown State=2",
                 "Hint Objects\nHint 1 [Hint 1 Button]\n  Label \"Reveal a cell\"\n  Blocker [Hint Blocker] animator:Cooldown State=2",
                 "Hint 2 Window \"Choose a cell", "Cell(Clone) [Cell Back]\n  " + Blue, "Cell(Clone) [Cell Back]\n  " + Blue,
                 "Hover Shadow [Hover Shadow]\n  Block [Cross Mark]", "Hover Shadow [Hover Shadow]\n  Block [Cross Mark]",
-                "Blocker [Hint Blocker] animator:Cooldown State=0", "Hint 2 Window (inactive)", "Hint Objects\n  Hint Object(Clone) [Hint Star]");
+                "Blocker [Hint Blocker] animator:Cooldown State=0", "Hint 2 Window (inactive)", "Hint Objects\n  Hint Object(Clone) [Hint Star]",
+                "[player] no object at Effects/Hint Objects/#0");
             var cells = output.Substring(output.IndexOf("Cells\n", StringComparison.Ordinal));
             Assert.Equal(1, Count(cells.Substring(0, cells.IndexOf("Hint 1 [", StringComparison.Ordinal)), Blue));
         }
@@ -159,11 +160,14 @@ namespace MelsaVo.Tests
         {
             var data = PlayerRun.DataCopy(true);
             var save = Save("000");
-            var output = Run(save, 3, "key F3\nkey F1\nwait 8\nlook Windows/Finish/Stars\nkey F10\nwait 1\nlook Player Controller/Create Player Window\n", "--data \"" + data + "\"");
-            PlayerRun.InOrder(output, "Stars\n  Star 1 [Star]\n  Star 2 [Star]\n  Star 3 [Star]", "Create Player Window\n  Header \"Enter your name\"");
+            var output = Run(save, 3, "key F3\nkey F1\nwait 8\nlook Windows/Finish/Stars\n", "--data \"" + data + "\"");
+            Assert.Contains("Stars\n  Star 1 [Star]\n  Star 2 [Star]\n  Star 3 [Star]", output);
             var saved = File.ReadAllText(Path.Combine(save, "Players"));
             Assert.Contains("\"currencyQuantity\":5002,", saved);
             Assert.Contains("\"isOpen\":true,\"isPassed\":false,\"starsCount\":3}]}", saved);
+            // The last profile deleted leaves none in the save.
+            Assert.Contains("Create Player Window\n  Header \"Enter your name\"", Run(save, 3, "key F10\nwait 1\nlook Player Controller/Create Player Window\n", "--data \"" + data + "\""));
+            Assert.Equal("[]", File.ReadAllText(Path.Combine(save, "Players")));
         }
 
         [Fact]

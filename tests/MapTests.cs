@@ -49,7 +49,7 @@ namespace MelsaVo.Tests
                 "click UI/No Currency Window/OK\nclick UI/Buildings Window/Close\nclick " + World + "1\nwait 0.5\nlook Scene Background\nwait 0.6\nlook Scene Background\n");
             PlayerRun.InOrder(output, "Building 2\n  House [Building 2] spine1:Build spine0:Idle", "Amount \"1\"", "Amount \"0\"",
                 "World 2 [World 2 Button]\n  Settlement [World 2 Settlement] animator:Pulsate\n  Building 3", "Scene Background scroll:(0.75,0)",
-                "No Currency Window\n  Text \"You do not have enough gems", "Scene Background scroll:(0.5,0)", "Scene Background scroll:(0.25,0)");
+                "No Currency Window\n  Text \"You do not have enough gems", "Scene Background scroll:(0.49,0)", "Scene Background scroll:(0.25,0)");
             var saved = File.ReadAllText(Path.Combine(save, "Players"));
             Assert.Contains("\"achievedObjects\":[{\"achieved\":true,\"id\":1},{\"achieved\":true,\"id\":2},{\"achieved\":false,\"id\":3}", saved);
             Assert.Contains("\"currencyQuantity\":0", saved);

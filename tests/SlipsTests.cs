@@ -16,8 +16,10 @@ namespace MelsaVo.Tests
         {
             var gameplay = new GameObject("Gameplay").AddComponent<GameplayController>();
             gameplay.Hints = new List<Hint> { Hint(HintType.Type_1), Hint(HintType.Type_2) };
+            gameplay.Hints[0].CurrentCooldownTime = 12;
             gameplay.ReduceHintsCooldownTime(HintType.Type_1);
-            Assert.True(gameplay.Hints[0].CurrentCooldownTime < 30);
+            // A sixth of the cooldown off the time left.
+            Assert.Equal(7, gameplay.Hints[0].CurrentCooldownTime, 3);
             Assert.Equal(30, gameplay.Hints[1].CurrentCooldownTime);
         }
 
@@ -103,6 +105,10 @@ namespace MelsaVo.Tests
             Assert.False(Enable(3));
             // Counted from the last completed level, level 1.
             Assert.False(Enable(2, true));
+            // Any level of a later world is past every level of world 1.
+            player.SetWorldState(2, true);
+            player.SetLevelState(2, 1, true);
+            Assert.True(Enable(3));
             player.SetComicsState(1, true);
             Assert.False(Enable(1));
         }
@@ -124,6 +130,9 @@ namespace MelsaVo.Tests
             for (int i = 0; i < 120; i++) Engine.Frame();
             // Content-local x 250 on a centred content 1000 wide.
             Assert.Equal(0.75, scroll.horizontalNormalizedPosition, 3);
+            // The scrollbar drives the axis the scroll rect has.
+            mover.OnScrollbarValueChanged(0.3f);
+            Assert.Equal(0.3, scroll.horizontalNormalizedPosition, 3);
         }
 
         [Fact]

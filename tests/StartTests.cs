@@ -34,6 +34,10 @@ namespace MelsaVo.Tests
             Assert.Contains("Cancel [Cancel Disabled] (disabled)", output);
             Assert.Contains("Create [Create Disabled] (disabled)", output.Substring(0, output.IndexOf("Exists")));
             Assert.Contains("Exists \"This name is taken\"", output);
+            // A save cut short by an interrupted write counts as no profile.
+            var save = PlayerRun.NewSave();
+            File.WriteAllText(Path.Combine(save, "Players"), "[{\"achievedObjects\":[{\"achieved\":false,\"id\":1}");
+            Assert.Contains("Create Player Window\n  Header \"Enter your name\"", PlayerRun.Run(save, "wait 9.5\nlook " + Create + "\n").Replace("\r", ""));
         }
 
         [Fact]
@@ -62,6 +66,16 @@ namespace MelsaVo.Tests
             foreach (var saved in new[] { "\"musicVolume\":0.25", "\"soundVolume\":0.75", "\"isFullscreen\":false", "\"isCustomCursor\":false",
                 "\"selectedTextureIndex\":1", "\"difficultyMode\":2" })
                 Assert.Contains(saved, profile);
+        }
+
+        [Fact]
+        public void AuthorsPageOnAndASlideCutShortByClosingGoesOnWhenReopened()
+        {
+            const string authors = "Options/Authors Window";
+            var output = PlayerRun.Run(PlayerRun.NewSave(), FirstProfile + "click Menu/Options\nclick " + Options + "/Authors\nlook " + authors +
+                "\nclick " + authors + "/Next\nclick " + authors + "/Close\nclick " + Options + "/Authors\nclick " + authors + "/Next\nwait 0.5\nlook " + authors + "\n");
+            PlayerRun.InOrder(output.Replace("\r", ""), "Page 3 \"Art and music\"\n  Next [Next Normal]\n  Previous [Previous Disabled] (disabled)",
+                "Next [Next Disabled] (disabled)\n  Previous [Previous Normal]");
         }
 
         [Fact]

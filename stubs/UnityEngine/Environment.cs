@@ -257,7 +257,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads local files at once (file:/// addresses), so it is done when made.</summary>
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, IDisposable
     {
         private readonly string path;
         private Texture2D loaded;
@@ -266,6 +266,9 @@ namespace UnityEngine
 
         /// <summary>The image at the address; a file that can't be read gives a small blank texture, as Unity's error texture.</summary>
         public Texture2D texture => loaded ?? (loaded = File.Exists(path) ? Texture2D.FromFile(path) : new Texture2D(8, 8));
+
+        /// <summary>Lets go of the loaded texture; a sprite made from it keeps it.</summary>
+        public void Dispose() => loaded = null;
     }
 
     [Serializable]

@@ -17,7 +17,7 @@ namespace MelsaVo {
 	/// through the level's colours until every clue is satisfied.
 	/// </summary>
 	public class GameplayController : MonoBehaviour {
-		[HeaderAttribute("Create Settings")]
+		[Header("Create Settings")]
 		[SerializeField]
 		private GameObject gridMainObject;
 
@@ -34,7 +34,7 @@ namespace MelsaVo {
 		private RectTransform blackPanel;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject cellPrefab;
 
@@ -42,7 +42,7 @@ namespace MelsaVo {
 		private GameObject cellParent;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject numberPrefab;
 
@@ -53,7 +53,7 @@ namespace MelsaVo {
 		private GameObject numberParentUp;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject leftUpAngleBorderPrefab;
 
@@ -82,7 +82,7 @@ namespace MelsaVo {
 		private GameObject bordersParent;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject numbersPanelUpPrefab;
 
@@ -94,22 +94,22 @@ namespace MelsaVo {
 
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private Vector2 cellSize;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private Vector2 borderSize;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private Vector2 startPosition;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private Vector2 startNumbersUpPanelPosition;
 
@@ -126,7 +126,7 @@ namespace MelsaVo {
 		private Vector3 offsetMidUpPanelPosition;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private Vector2 startNumbersLeftPanelPosition;
 
@@ -134,12 +134,12 @@ namespace MelsaVo {
 		private Vector2 numbersLeftPanelStep;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject modeChangerObject;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject bonusObjectPrefab;
 
@@ -147,14 +147,14 @@ namespace MelsaVo {
 		private GameObject bonusObjectParent;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject animationTextObjectPrefab;
 
 		[SerializeField]
 		private GameObject animationTextObjectParent;
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private List<GameObject> selectUpPanels = new List<GameObject>();
 
@@ -162,7 +162,7 @@ namespace MelsaVo {
 		private List<GameObject> selectLeftPanels = new List<GameObject>();
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject levelCompleteWindow;
 
@@ -170,12 +170,12 @@ namespace MelsaVo {
 		private GameObject gameoverWindowObject;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private GameObject darkGridBack;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private Vector3 finishPosition;
 
@@ -183,17 +183,17 @@ namespace MelsaVo {
 		private Vector3 finishSize;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private Finish finis;
 
 
-		[SpaceAttribute]
+		[Space]
 		[SerializeField]
 		private List<ColorButton> colorButtons;
 
 
-		[HeaderAttribute("Level Parameters")]
+		[Header("Level Parameters")]
 		[SerializeField]
 		private List<Sprite> cellTextures;
 
@@ -228,8 +228,8 @@ namespace MelsaVo {
 		private bool crossMode;
 
 
-		[SpaceAttribute]
-		[HeaderAttribute("Cells")]
+		[Space]
+		[Header("Cells")]
 		[HideInInspector]
 		private List<List<Cell>> cells = new List<List<Cell>>();
 

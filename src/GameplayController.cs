@@ -1255,7 +1255,7 @@ namespace MelsaVo {
 			// Each cell takes 50 units plus 2 units per block of five, plus one more. For 10
 			// columns: 10*50 + (10/5+1)*2 = 506. Anchoring at half the size puts the panel's
 			// top-left corner at the origin.
-			BlackPanel.sizeDelta = new Vector2(((ColomnsCount * 5) * 10) + (ColomnsCount / 5 + 1) * 2f, ((LinesCount * 5) * 10) + (LinesCount / 5 + 1) * 2f);
+			BlackPanel.sizeDelta = new Vector2(((ColomnsCount * 5) * 10) + (ColomnsCount / 5 + 1) * Constants.CellsOffset, ((LinesCount * 5) * 10) + (LinesCount / 5 + 1) * Constants.CellsOffset);
 			BlackPanel.anchoredPosition = new Vector3((BlackPanel.sizeDelta.x / 2f), -1 * (BlackPanel.sizeDelta.y / 2f));
 
 			// Centre of the top-left cell, taken from the grid rect's current size. This must be
@@ -1275,14 +1275,14 @@ namespace MelsaVo {
 				// Adds a 2-unit gap before every block of five rows. Dividing by the grid scale
 				// keeps the gap at 2 units on screen after scaling.
 				if(iU % 5 == 0) {
-					currentPosition = new Vector2(currentPosition.x, currentPosition.y - 2f / GridMainObject.transform.localScale.y);
+					currentPosition = new Vector2(currentPosition.x, currentPosition.y - Constants.CellsOffset / GridMainObject.transform.localScale.y);
 				}
 
 				for(int j = 0, jU = 0; j < ColomnsCount; j++, jU++) {
 					// The same block gap for columns, accumulated along the row. x is reset to
 					// startPosition at the end of each row.
 					if(jU % 5 == 0) {
-						currentPosition = new Vector2(currentPosition.x + 2f / GridMainObject.transform.localScale.x, currentPosition.y);
+						currentPosition = new Vector2(currentPosition.x + Constants.CellsOffset / GridMainObject.transform.localScale.x, currentPosition.y);
 					}
 
 					// Cells are stored by row, then column; Index holds (row, column).
@@ -1499,7 +1499,7 @@ namespace MelsaVo {
 
 				for(int j = 0; j < LinesCount; j++) {
 					if(j % 5 == 0) {
-						offsetReduction += 2;
+						offsetReduction += Constants.CellsOffset;
 					}
 
 

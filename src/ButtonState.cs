@@ -151,24 +151,24 @@ namespace MelsaVo
         public IEnumerator Pulsate()
         {
         
-            bool temp = true;
+            bool growing = true;
 
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     // MoveTowards lands exactly on the target, so the equality check is reached.
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                         gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, new Vector3(1.1f, 1.1f, 1.1f), 0.01f);
                     else
-                        temp = false;            
+                        growing = false;            
                 }
                 else
                 {
                     if (gameObject.transform.localScale != new Vector3(1f, 1f, 1f))
                         gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, new Vector3(1f, 1f, 1f), 0.01f);
                     else
-                        temp = true;            
+                        growing = true;            
                 }
                 yield return null;
             }

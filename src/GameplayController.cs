@@ -1396,54 +1396,54 @@ namespace MelsaVo {
 				colorNumbersParent.name = colorsNumber[i].ToString();
 
 
-				List<List<Number>> temp = new List<List<Number>>();
+				List<List<Number>> numbersByLine = new List<List<Number>>();
 
 				for(int j = 0; j < ColomnsCount; j++) {
-					List<Number> temp2 = new List<Number>();
+					List<Number> lineNumbers = new List<Number>();
 					List<Cell> cellTemp = new List<Cell>();
 
-					int Line = 0;
+					int runLength = 0;
 
 
 					// Run-length encoding of one column for one colour. A column reading A A B A
 					// gives clues 2 and 1 for A, each holding the cells of its run.
 					for(int k = 0; k < LinesCount; k++) {
 						if(Cells[k][j].MyColor == colorsNumber[i]) {
-							Line++;
+							runLength++;
 							cellTemp.Add(cells[k][j]);
 						} else {
-							if(Line > 0) {
+							if(runLength > 0) {
 								GameObject tempNumber = Instantiate(numberPrefab);
 								tempNumber.transform.SetParent(colorNumbersParent.transform);
 								tempNumber.transform.localScale = new Vector3(1, 1, 1);
-								tempNumber.GetComponent<Number>().MyValue = Line.ToString();
+								tempNumber.GetComponent<Number>().MyValue = runLength.ToString();
 								tempNumber.GetComponent<Number>().MyColor = colorsNumber[i];
 								tempNumber.GetComponent<Number>().Cells = cellTemp;
 								tempNumber.GetComponent<Number>().ResetNumber();
 								Numbers.Add(tempNumber.GetComponent<Number>());
 
-								temp2.Add(tempNumber.GetComponent<Number>());
+								lineNumbers.Add(tempNumber.GetComponent<Number>());
 
-								Line = 0;
+								runLength = 0;
 								cellTemp = new List<Cell>();
 							}
 						}
 					}
 
 					// Closes a run that reaches the bottom edge.
-					if(Line > 0) {
+					if(runLength > 0) {
 						GameObject tempNumber = Instantiate(numberPrefab);
 						tempNumber.transform.SetParent(colorNumbersParent.transform);
 						tempNumber.transform.localScale = new Vector3(1, 1, 1);
-						tempNumber.GetComponent<Number>().MyValue = Line.ToString();
+						tempNumber.GetComponent<Number>().MyValue = runLength.ToString();
 						tempNumber.GetComponent<Number>().MyColor = colorsNumber[i];
 						tempNumber.GetComponent<Number>().Cells = cellTemp;
 						tempNumber.GetComponent<Number>().ResetNumber();
 						Numbers.Add(tempNumber.GetComponent<Number>());
 
-						temp2.Add(tempNumber.GetComponent<Number>());
+						lineNumbers.Add(tempNumber.GetComponent<Number>());
 
-						Line = 0;
+						runLength = 0;
 						cellTemp = new List<Cell>();
 					}
 
@@ -1451,14 +1451,14 @@ namespace MelsaVo {
 					// k counts down while k1 counts up, so the first run gets the largest offset.
 					// With three clues the offsets are 70, 35 and 0, leaving the last run nearest
 					// the grid.
-					for(int k = temp2.Count - 1, k1 = 0; k >= 0; k--, k1++) {
-						temp2[k1].gameObject.transform.localPosition = new Vector3(Cells[0][j].transform.localPosition.x + 1, startPosition.y + (cellSize.y + 35 * k));
+					for(int k = lineNumbers.Count - 1, k1 = 0; k >= 0; k--, k1++) {
+						lineNumbers[k1].gameObject.transform.localPosition = new Vector3(Cells[0][j].transform.localPosition.x + 1, startPosition.y + (cellSize.y + 35 * k));
 					}
 
-					temp.Add(temp2);
+					numbersByLine.Add(lineNumbers);
 				}
 
-				ColorsNumbersUp.Add(new ColorNumbers(colorsNumber[i], temp));
+				ColorsNumbersUp.Add(new ColorNumbers(colorsNumber[i], numbersByLine));
 			}
 		}
 
@@ -1491,7 +1491,7 @@ namespace MelsaVo {
 				colorNumbersParent.name = colorsNumber[i].ToString();
 
 
-				List<List<Number>> temp = new List<List<Number>>();
+				List<List<Number>> numbersByLine = new List<List<Number>>();
 
 				// Grows by 2 at every block of five rows, matching the row gaps added in
 				// BuildLevel.
@@ -1503,62 +1503,62 @@ namespace MelsaVo {
 					}
 
 
-					List<Number> temp2 = new List<Number>();
+					List<Number> lineNumbers = new List<Number>();
 					List<Cell> cellTemp = new List<Cell>();
 
-					int Line = 0;
+					int runLength = 0;
 
 
 					for(int k = 0; k < ColomnsCount; k++) {
 						if(Cells[j][k].MyColor == colorsNumber[i]) {
-							Line++;
+							runLength++;
 							cellTemp.Add(cells[j][k]);
 						} else {
-							if(Line > 0) {
+							if(runLength > 0) {
 								GameObject tempNumber = Instantiate(numberPrefab);
 								tempNumber.transform.SetParent(colorNumbersParent.transform);
 								tempNumber.transform.localScale = new Vector3(1, 1, 1);
-								tempNumber.GetComponent<Number>().MyValue = Line.ToString();
+								tempNumber.GetComponent<Number>().MyValue = runLength.ToString();
 								tempNumber.GetComponent<Number>().MyColor = colorsNumber[i];
 								tempNumber.GetComponent<Number>().Cells = cellTemp;
 								tempNumber.GetComponent<Number>().ResetNumber();
 								Numbers.Add(tempNumber.GetComponent<Number>());
 
-								temp2.Add(tempNumber.GetComponent<Number>());
+								lineNumbers.Add(tempNumber.GetComponent<Number>());
 
-								Line = 0;
+								runLength = 0;
 								cellTemp = new List<Cell>();
 							}
 						}
 					}
 
-					if(Line > 0) {
+					if(runLength > 0) {
 						GameObject tempNumber = Instantiate(numberPrefab);
 						tempNumber.transform.SetParent(colorNumbersParent.transform);
 						tempNumber.transform.localScale = new Vector3(1, 1, 1);
-						tempNumber.GetComponent<Number>().MyValue = Line.ToString();
+						tempNumber.GetComponent<Number>().MyValue = runLength.ToString();
 						tempNumber.GetComponent<Number>().MyColor = colorsNumber[i];
 						tempNumber.GetComponent<Number>().Cells = cellTemp;
 						tempNumber.GetComponent<Number>().ResetNumber();
 						Numbers.Add(tempNumber.GetComponent<Number>());
 
-						temp2.Add(tempNumber.GetComponent<Number>());
+						lineNumbers.Add(tempNumber.GetComponent<Number>());
 
-						Line = 0;
+						runLength = 0;
 						cellTemp = new List<Cell>();
 					}
 
 
-					for(int k = temp2.Count - 1, k1 = 0; k >= 0; k--, k1++) {
+					for(int k = lineNumbers.Count - 1, k1 = 0; k >= 0; k--, k1++) {
 						// Offsets run leftward from the grid by 35 per clue, with the last run
 						// nearest the grid, as for column clues.
-						temp2[k1].gameObject.transform.localPosition = new Vector3(startPosition.x - (cellSize.x + 35 * k), startPosition.y - cellSize.y * j - offsetReduction);
+						lineNumbers[k1].gameObject.transform.localPosition = new Vector3(startPosition.x - (cellSize.x + 35 * k), startPosition.y - cellSize.y * j - offsetReduction);
 					}
 
-					temp.Add(temp2);
+					numbersByLine.Add(lineNumbers);
 				}
 
-				ColorsNumbersLeft.Add(new ColorNumbers(colorsNumber[i], temp));
+				ColorsNumbersLeft.Add(new ColorNumbers(colorsNumber[i], numbersByLine));
 			}
 		}
 

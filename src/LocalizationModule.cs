@@ -11,7 +11,7 @@ namespace MelsaVo
 
         public string Key { get => key; set => key = value; }
         public TMP_Text LocalizableText { get => localizableText; set => localizableText = value; }
-        public bool ToLowe { get => toLower; set => toLower = value; }
+        public bool ToLower { get => toLower; set => toLower = value; }
         private void Start() => LocalizeText();
 
         /// <summary>
@@ -21,8 +21,7 @@ namespace MelsaVo
         {
             var text = Localizator.GetText(Key);
 
-            // The flag named ToLowe lower-cases the text.
-            if (ToLowe)
+            if (ToLower)
                 text = text.ToLower();
 
             // Without a target text component the lookup still runs but nothing is shown.

@@ -149,23 +149,23 @@ namespace MelsaVo
         public System.Collections.IEnumerator Pulsate()
         {
 
-            bool temp = true;
+            bool growing = true;
 
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                         gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, new Vector3(1.1f, 1.1f, 1.1f), 0.01f);
                     else
-                        temp = false;
+                        growing = false;
                 }
                 else
                 {
                     if (gameObject.transform.localScale != new Vector3(1f, 1f, 1f))
                         gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, new Vector3(1f, 1f, 1f), 0.01f);
                     else
-                        temp = true;
+                        growing = true;
                 }
                 yield return null;
             }

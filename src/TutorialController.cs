@@ -62,16 +62,16 @@ namespace MelsaVo
             }
         }
 
-        public void ShowTutorial(int pageId)
+        public void ShowTutorial(int pageIndex)
         {
-            // pageId is an index into Pages, not a page Id, and an already achieved page is
+            // pageIndex is a position in Pages, not a page Id, and an already achieved page is
             // ignored here even if it is repeatable.
-            if (!PlayerController.Instance.GetTutorialPageState(Pages[pageId].Id).Achieved)
+            if (!PlayerController.Instance.GetTutorialPageState(Pages[pageIndex].Id).Achieved)
             {
-                Pages[pageId].gameObject.SetActive(true);
-                CurrentPage = Pages[pageId];
+                Pages[pageIndex].gameObject.SetActive(true);
+                CurrentPage = Pages[pageIndex];
 
-                PlayerController.Instance.SetTutorialPageState(Pages[pageId].Id, true);
+                PlayerController.Instance.SetTutorialPageState(Pages[pageIndex].Id, true);
             }
         }
 

@@ -38,12 +38,12 @@ namespace MelsaVo
         }
         public IEnumerator Pulsate()
         {
-            // temp is the direction: true while growing to 1.1 and false while shrinking to 1. It
+            // growing is true while growing to 1.1 and false while shrinking to 1. It
             // flips on the frame after the target is reached.
-            bool temp = true;
+            bool growing = true;
             while (true)
             {
-                if (temp == true)
+                if (growing == true)
                 {
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                     {
@@ -54,7 +54,7 @@ namespace MelsaVo
                     }
                     else
                     {
-                        temp = false;
+                        growing = false;
                     }
                 }
                 else
@@ -65,7 +65,7 @@ namespace MelsaVo
                     }
                     else
                     {
-                        temp = true;
+                        growing = true;
                     }
                 }
                 // The loop never exits, so the pulsing ends only when the caller stops the

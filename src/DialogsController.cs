@@ -181,7 +181,7 @@ namespace MelsaVo
 
         /// <summary>
         /// Stopping first cancels the previous step's timers, so an old auto-advance cannot skip
-        /// the new step. An empty text key keeps the text already shown, and None keeps the current
+        /// the new step. An empty text key keeps the text already shown, and Blank keeps the current
         /// animator state.
         /// </summary>
         public void ShowStep(DialogStep step)

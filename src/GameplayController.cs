@@ -1330,7 +1330,7 @@ namespace MelsaVo {
 			cell.Initialize(CurrentColors);
 
 
-			return tempCell.gameObject.GetComponent<Cell>();
+			return cell;
 		}
 
 

@@ -110,7 +110,7 @@ namespace MelsaVo
 				// The animator "State" counts elapsed cooldown in sixths, 0 to 6. With
 				// CooldownTime 30, 12 seconds left gives (30 - 12) / 5 = 3.6, which
 				// Convert.ToInt32 rounds to 4.
-				BlockerAnimator.SetInteger("State", Convert.ToInt32((CooldownTime - CurrentCooldownTime) / ((CooldownTime) / 6f)));
+				BlockerAnimator.SetInteger("State", Convert.ToInt32((CooldownTime - CurrentCooldownTime) / (CooldownTime / 6f)));
 
 				// The cooldown ends on the first frame at or below zero. The blocker is hidden,
 				// and the component disables itself so Update stops running until Disable turns it
@@ -171,7 +171,7 @@ namespace MelsaVo
 		/// </summary>
 		public void CreateHintObject(Cell cell)
 		{
-			GameObject hintObject = Instantiate(HintObjectPrefab) as GameObject;
+			GameObject hintObject = Instantiate(HintObjectPrefab);
 			hintObject.transform.SetParent(HintObjectParent.transform);
 			hintObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			hintObject.transform.localPosition = CreatPosition;
@@ -192,7 +192,7 @@ namespace MelsaVo
 		{
 			CurrentCooldownTime = CooldownTime;
 			BlockerObject.SetActive(true);
-			BlockerAnimator.SetInteger("State", Convert.ToInt32((CooldownTime - CurrentCooldownTime) / ((CooldownTime) / 6f)));
+			BlockerAnimator.SetInteger("State", Convert.ToInt32((CooldownTime - CurrentCooldownTime) / (CooldownTime / 6f)));
 			HintWindow.SetActive(false);
 			enabled = true;
 			GameplayController.Instance.UseHint = false;
@@ -213,7 +213,7 @@ namespace MelsaVo
 					CurrentCooldownTime = CooldownTime;
 				}
 
-				BlockerAnimator.SetInteger("State", Convert.ToInt32((CooldownTime - CurrentCooldownTime) / ((CooldownTime) / 6f)));
+				BlockerAnimator.SetInteger("State", Convert.ToInt32((CooldownTime - CurrentCooldownTime) / (CooldownTime / 6f)));
 			}
 		}
 	}

@@ -86,7 +86,7 @@ namespace MelsaVo
 						// The texture is read once the request has finished.
 						www = new WWW("file:///" + filePath);
 						yield return www;
-						CurrentLogo = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10); ;
+						CurrentLogo = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
 						CurrentImage.sprite = CurrentLogo;
 						www.Dispose();
 					}

@@ -172,7 +172,7 @@ namespace MelsaVo
                     // and the text is shown upper-cased.
                     LevelWindowHeadText.text = Localizator.GetText("world_" + CurrentWorld.Id + "_name").ToUpper();
                     if (Game.OpenBuildingWindow == false)
-                        UILayersObjects[1].gameObject.SetActive(true);
+                        UILayersObjects[1].SetActive(true);
                 }
                 else
                 {

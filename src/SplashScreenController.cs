@@ -52,7 +52,7 @@ namespace MelsaVo
             {
                 // Stops the pending SetSplash wait so the timer does not advance a second time
                 // after a skip.
-                this.StopAllCoroutines();
+                StopAllCoroutines();
                 StartCoroutine(NextSplash());
             }
         }
@@ -168,7 +168,7 @@ namespace MelsaVo
                     SplashScreenObjects[i].SetActive(false);
                 }
 
-                this.enabled = false;
+                enabled = false;
 
                 LoaderController.Instance.SplashScreenReady = true;
             }
